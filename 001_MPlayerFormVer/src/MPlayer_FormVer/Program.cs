@@ -1,0 +1,44 @@
+using System;
+using System.Threading;
+using System.Windows.Forms;
+using System.Diagnostics;
+
+namespace MPlayer_FormVer
+{
+    public static class Program
+    {
+        [STAThread]
+        public static void Main(string[] args)
+        {
+            Application.EnableVisualStyles();
+            Application.SetCompatibleTextRenderingDefault(false);
+
+            //自分のプロセス名が２つ以上存在しているか
+            int LifeSpan = 20;
+            var localname = System.Diagnostics.Process.GetCurrentProcess().ProcessName;
+            // Matching is by process name only, so any process sharing this executable name counts
+            // as another instance.
+            while (Process.GetProcessesByName(localname).Length > 1)
+            {
+                LifeSpan--;
+                if (LifeSpan == 0)
+                {
+                    MessageBox.Show(Properties.Resources.STRING_ALREADY_LAUNCHED);
+                    return;
+                }
+                Thread.Sleep(250);
+            }
+
+            if (args.Length == 0)
+            {
+                Application.Run(new MainForm(null));
+            }
+            else
+            {
+                // Only the first argument is passed as the file to open; any further arguments are
+                // ignored.
+                Application.Run(new MainForm(args[0]));
+            }
+        }
+    }
+}

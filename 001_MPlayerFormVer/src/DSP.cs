@@ -2020,7 +2020,7 @@ public class DSP : Form
             if (build != null) { build.Abort(); build = null; }
             if (graph != null)
             {
-                Marshal.ReleaseComObject(graph);
+                if (Marshal.IsComObject(graph)) Marshal.ReleaseComObject(graph);
                 graph = null;
             }
             splitterAudioOutPin = null;

@@ -103,6 +103,17 @@ public class GUISetting
     /// </summary>
     public class CHART
     {
+        /// <summary>
+        /// 系列の並び(Series のインデックス)
+        /// </summary>
+        public enum ChartType
+        {
+            X_Axis,
+            Y_Axis,
+            Z_Axis,
+            Speed
+        }
+
         private Color gxColor = Color.FromArgb(255, 106, 236, 247);
         public Color GxColor { get { return this.gxColor; } }
 

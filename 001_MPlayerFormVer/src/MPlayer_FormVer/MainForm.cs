@@ -141,6 +141,7 @@ namespace MPlayer_FormVer
             MainForm.Instance = this;
 
             this.AppFilesPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "TorraNix_J");
+            Directory.CreateDirectory(AppFilesPath);
 
             new XmlParser().ReadXml(ref settings);
 
@@ -156,6 +157,7 @@ namespace MPlayer_FormVer
             settingMenuItem.Visible = false;
 
             // スレッド開始
+            Application.ThreadException += new ThreadExceptionEventHandler(Application_ThreadEx);
             Application.Idle += new EventHandler(Application_Idle);
             Application.AddMessageFilter(this);
             RegisterChangeNotify();
@@ -285,6 +287,9 @@ namespace MPlayer_FormVer
             helpMenuItem.DropDownItems.Remove(videoPlayerModeMenuItem);
             player = new WPlayer(mode, panel_MediaPlayer, 0);
             player.TopLevel = false;
+            // Parented before Show(): under Mono a parentless child form gets no handle, so Load
+            // would never run and its player forms would become separate top-level windows.
+            panel_MediaPlayer.Controls.Add(player);
             player.Volume = settings.Volume;
             player.VRenderMode = settings.VRender;
             player.Show();
@@ -1100,10 +1105,10 @@ namespace MPlayer_FormVer
                 if (item.Speed > spMax)
                     spMax = (double)item.Speed;
 
-                chartAccel.Series[(int)GUISetting.Chart.ChartType.X_Axis].Points.Add(new DataPoint(0, item.XValue));
-                chartAccel.Series[(int)GUISetting.Chart.ChartType.Y_Axis].Points.Add(new DataPoint(0, item.YValue));
-                chartAccel.Series[(int)GUISetting.Chart.ChartType.Z_Axis].Points.Add(new DataPoint(0, item.ZValue));
-                chartAccel.Series[(int)GUISetting.Chart.ChartType.Speed].Points.Add(new DataPoint(0, (double)item.Speed));
+                chartAccel.Series[(int)GUISetting.CHART.ChartType.X_Axis].Points.Add(new DataPoint(0, item.XValue));
+                chartAccel.Series[(int)GUISetting.CHART.ChartType.Y_Axis].Points.Add(new DataPoint(0, item.YValue));
+                chartAccel.Series[(int)GUISetting.CHART.ChartType.Z_Axis].Points.Add(new DataPoint(0, item.ZValue));
+                chartAccel.Series[(int)GUISetting.CHART.ChartType.Speed].Points.Add(new DataPoint(0, (double)item.Speed));
             }
 
             // The largest absolute G value of any axis sets a symmetric Y range.
@@ -1147,7 +1152,7 @@ namespace MPlayer_FormVer
             chartAccel.ChartAreas[0].BackGradientStyle = GradientStyle.LeftRight;
 
             //インジゲータ表示
-            if (chartAccel.Series[(int)GUISetting.Chart.ChartType.X_Axis].Points.Count > 0)
+            if (chartAccel.Series[(int)GUISetting.CHART.ChartType.X_Axis].Points.Count > 0)
             {
                 try
                 {

@@ -143,6 +143,15 @@ namespace MPlayer_FormVer
             public readonly int DefaultVolume = 50;
 
             /// <summary>
+            /// Speed units, in the order of <see cref="SpeedUnit"/> (false = km/h, true = mph).
+            /// </summary>
+            public enum SPEED_UNIT
+            {
+                KILO_METER_PER_HOUR_KM = 0,
+                MILE_PER_HOUR_MPH = 1,
+            }
+
+            /// <summary>
             /// Possible playermode.
             /// </summary>
             public enum PLAYERMODE

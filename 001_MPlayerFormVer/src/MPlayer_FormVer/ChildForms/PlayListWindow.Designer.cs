@@ -32,7 +32,7 @@ namespace MPlayer_FormVer.ChildForms
             System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle2 = new System.Windows.Forms.DataGridViewCellStyle();
             System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle3 = new System.Windows.Forms.DataGridViewCellStyle();
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(PlayListWindow));
-            this.tabPlaylist = new MPlayer_FormVer.ChildForms.OriginalTabControl();
+            this.tabPlaylist = new MPlayer_FormVer.OriginalTabControl();
             this.tabPageFiles = new System.Windows.Forms.TabPage();
             this.dGridFile = new System.Windows.Forms.DataGridView();
             this.InfoText = new System.Windows.Forms.DataGridViewTextBoxColumn();

@@ -1,0 +1,67 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace MPlayer_FormVer.Tests
+{
+    /// <summary>
+    /// The program started once, as Program.Main starts it, on its own UI thread. Tests run their
+    /// steps on that thread and answer its modal dialogs through Dialogs.
+    /// </summary>
+    public static class App
+    {
+        static Thread uiThread;
+
+        public static MainForm Form { get { Start(); return MainForm.Instance; } }
+
+        public static void Start()
+        {
+            if (uiThread != null)
+                return;
+            uiThread = new Thread(() => Program.Main(new[] { "en-US" }));
+            uiThread.SetApartmentState(ApartmentState.STA);
+            uiThread.IsBackground = true;
+            uiThread.Start();
+            Wait(() => MainForm.Instance != null && MainForm.Instance.IsHandleCreated && Run(() => MainForm.Instance.Visible), 30000);
+        }
+
+        /// <summary> Runs f on the UI thread and returns its result. </summary>
+        public static T Run<T>(Func<T> f)
+        {
+            return (T)MainForm.Instance.Invoke(f);
+        }
+
+        public static void Run(Action a)
+        {
+            MainForm.Instance.Invoke(a);
+        }
+
+        /// <summary> Waits (off the UI thread) until the condition holds, or fails. </summary>
+        public static void Wait(Func<bool> condition, int timeoutMs = 10000)
+        {
+            var sw = System.Diagnostics.Stopwatch.StartNew();
+            while (!condition())
+            {
+                if (sw.ElapsedMilliseconds > timeoutMs)
+                    throw new TimeoutException("condition not met in " + timeoutMs + " ms");
+                Thread.Sleep(50);
+            }
+        }
+
+        public static object Field(object target, string name)
+        {
+            return target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
+        }
+
+        public static object Call(object target, string name, params object[] args)
+        {
+            return target.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(target, args);
+        }
+    }
+}

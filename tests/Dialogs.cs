@@ -1,0 +1,102 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+
+namespace MPlayer_FormVer.Tests
+{
+    /// <summary>
+    /// Answers the program's modal dialogs (Mono's MessageBox, file and folder dialogs and the
+    /// program's own windows) while a step that opens them runs on the UI thread.
+    /// </summary>
+    public static class Dialogs
+    {
+        const BindingFlags Any = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
+
+        /// <summary> Starts the step on the UI thread without waiting for it. </summary>
+        public static IAsyncResult Begin(Action step)
+        {
+            return MainForm.Instance.BeginInvoke(step);
+        }
+
+        /// <summary> Waits for the step started by Begin to return. </summary>
+        public static void End(IAsyncResult step)
+        {
+            MainForm.Instance.EndInvoke(step);
+        }
+
+        /// <summary> Waits for a modal form to show, and returns it. </summary>
+        public static Form Next(int timeoutMs = 15000)
+        {
+            Form found = null;
+            App.Wait(() => (found = App.Run(() => Application.OpenForms.Cast<Form>()
+                .LastOrDefault(f => f.Modal && f.Visible && f.IsHandleCreated))) != null, timeoutMs);
+            return found;
+        }
+
+        /// <summary> The text of a MessageBox. </summary>
+        public static string Text(Form box)
+        {
+            return App.Run(() => (string)box.GetType().GetField("msgbox_text", Any).GetValue(box));
+        }
+
+        /// <summary> Waits for a MessageBox, returns its text and presses its button (OK, Yes...). </summary>
+        public static string Answer(string button = "OK")
+        {
+            var box = Next();
+            string text = Text(box);
+            Click(box, button);
+            return text;
+        }
+
+        public static void Click(Form form, string buttonText)
+        {
+            App.Run(() =>
+            {
+                var button = All(form).OfType<Button>().First(b => b.Text.Replace("&", "") == buttonText);
+                button.PerformClick();
+            });
+        }
+
+        /// <summary> Types a file name into a file dialog and presses its Save/Open button. </summary>
+        public static void File(Form dialogForm, string path)
+        {
+            App.Run(() =>
+            {
+                object dialog = Owner(dialogForm);
+                ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", Any).GetValue(dialog)).Text = path;
+                ((Button)typeof(FileDialog).GetField("openSaveButton", Any).GetValue(dialog)).PerformClick();
+            });
+        }
+
+        /// <summary> Picks a folder in a FolderBrowserDialog and presses OK. </summary>
+        public static void Folder(Form dialogForm, string path)
+        {
+            App.Run(() =>
+            {
+                typeof(FolderBrowserDialog).GetField("selectedPath", Any).SetValue(Owner(dialogForm), path);
+                dialogForm.DialogResult = DialogResult.OK;
+            });
+        }
+
+        public static void Cancel(Form form)
+        {
+            App.Run(() => form.DialogResult = DialogResult.Cancel);
+        }
+
+        static object Owner(Form dialogForm)
+        {
+            return dialogForm.GetType().GetField("owner", Any).GetValue(dialogForm);
+        }
+
+        static System.Collections.Generic.IEnumerable<Control> All(Control c)
+        {
+            foreach (Control child in c.Controls)
+            {
+                yield return child;
+                foreach (var d in All(child))
+                    yield return d;
+            }
+        }
+    }
+}

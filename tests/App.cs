@@ -11,6 +11,22 @@ using Xunit;
 namespace MPlayer_FormVer.Tests
 {
     /// <summary>
+    /// Every test class joins this collection, so the program is closed (as a user closes it) once
+    /// they have all run, and the runner can exit.
+    /// </summary>
+    [CollectionDefinition("App")]
+    public class AppCollection : ICollectionFixture<AppCollection.Closer>
+    {
+        public class Closer : IDisposable
+        {
+            public void Dispose()
+            {
+                App.Stop();
+            }
+        }
+    }
+
+    /// <summary>
     /// The program started once, as Program.Main starts it, on its own UI thread. Tests run their
     /// steps on that thread and answer its modal dialogs through Dialogs.
     /// </summary>
@@ -29,6 +45,16 @@ namespace MPlayer_FormVer.Tests
             uiThread.IsBackground = true;
             uiThread.Start();
             Wait(() => MainForm.Instance != null && MainForm.Instance.IsHandleCreated && Run(() => MainForm.Instance.Visible), 30000);
+        }
+
+        /// <summary> Closes the main window and waits for Program.Main to return. </summary>
+        public static void Stop()
+        {
+            if (uiThread == null)
+                return;
+            MainForm.Instance.BeginInvoke(new Action(() => MainForm.Instance.Close()));
+            uiThread.Join(30000);
+            uiThread = null;
         }
 
         /// <summary> Runs f on the UI thread and returns its result. </summary>

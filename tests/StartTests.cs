@@ -5,6 +5,7 @@ using Xunit;
 
 namespace MPlayer_FormVer.Tests
 {
+    [Collection("App")]
     public class StartTests
     {
         [Fact]

@@ -539,7 +539,10 @@ namespace MPlayer_FormVer
                 RemoveOwnedForm(owned);
                 owned.Dispose();
             }
-            Application.Exit();
+            // Application.Exit closes every form again; under Mono that re-enters this handler, so
+            // it is called only when the exit is not already under way.
+            if (e.CloseReason != CloseReason.ApplicationExitCall)
+                Application.Exit();
         }
 
         /// <summary>

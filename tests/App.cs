@@ -60,12 +60,12 @@ namespace MPlayer_FormVer.Tests
         /// <summary> Runs f on the UI thread and returns its result. </summary>
         public static T Run<T>(Func<T> f)
         {
-            return (T)MainForm.Instance.Invoke(f);
+            return (T)Form.Invoke(f);
         }
 
         public static void Run(Action a)
         {
-            MainForm.Instance.Invoke(a);
+            Form.Invoke(a);
         }
 
         /// <summary> Waits (off the UI thread) until the condition holds, or fails. </summary>
@@ -83,6 +83,11 @@ namespace MPlayer_FormVer.Tests
         public static object Field(object target, string name)
         {
             return target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
+        }
+
+        public static void SetField(object target, string name, object value)
+        {
+            target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
         }
 
         public static object Call(object target, string name, params object[] args)

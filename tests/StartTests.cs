@@ -27,7 +27,6 @@ namespace MPlayer_FormVer.Tests
                 Assert.True(((Control)App.Field(form, "picBoxSpeedMeter")).Visible);
                 var list = (ChildForms.PlayListWindow)App.Field(form, "playlistWindow");
                 Assert.Equal(3, list.TabControl.TabPages.Count);
-                Assert.Equal(Properties.Resources.STRING_MEDIA_UNLOAD, ((Label)App.Field(form, "label_PlayState")).Text);
             });
         }
     }

@@ -523,6 +523,10 @@ namespace MPlayer_FormVer
 
         private void MainForm_Shown(object sender, EventArgs e)
         {
+            // Under Mono the rear player's forms get their parent windows only once its panel has
+            // been shown, so the rear panel is shown once before anything is loaded.
+            player.PlayerScrn = WPlayer.SCREEN.REAR;
+            player.PlayerScrn = WPlayer.SCREEN.FRONT;
             DrawSpeedMeter(0);
             ChartData[] initialDatas = new ChartData[] { new ChartData() };
             DrawChart(initialDatas);

@@ -78,6 +78,8 @@ namespace MPlayer_FormVer.ChildForms
             image = loaded;
             Path = path;
             Loc = ReadLocation(image);
+            // 単一選択でも選択が残る環境(Mono)があるため、先に解除する
+            list_.PictureList.ClearSelection();
             list_.ChangeImageSelection(path);
             Show();
             BringToFront();

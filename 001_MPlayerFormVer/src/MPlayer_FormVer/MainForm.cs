@@ -2098,9 +2098,10 @@ namespace MPlayer_FormVer
             // zero.
             if ((entryLength <= 0) || entryNumber == 0)
                 return 100;
-            // Row interval in ms = length (s) * 1000 / rows, capped at 100. For 60 s: 600 rows
-            // gives 100, 1200 rows gives 50, and 300 rows gives 200, which is capped to 100.
-            return Math.Min(100, ((double)entryLength * 1000) / entryNumber);
+            // Row interval in ms = length (s) * 1000 / rows, capped at 200, the interval of an NMEA
+            // log (five rows a second). For 60 s: 600 rows gives 100, 1200 rows gives 50, 300 rows
+            // gives 200, and 200 rows gives 300, which is capped to 200.
+            return Math.Min(200, ((double)entryLength * 1000) / entryNumber);
         }
 
         private delegate void D_GetMediaLength();

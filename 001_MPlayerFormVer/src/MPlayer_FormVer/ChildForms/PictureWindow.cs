@@ -63,11 +63,15 @@ namespace MPlayer_FormVer.ChildForms
         {
             string path = list_.PicturePaths[index_];
             Image loaded;
+            LocationData loc;
             try
             {
-                // ファイルを開いたままにしないよう、メモリに読み込む
-                using (var ms = new MemoryStream(File.ReadAllBytes(path)))
-                    loaded = Image.FromStream(ms);
+                // ファイルを開いたままにしないよう、複製して閉じる(Exifはファイルから読む)
+                using (var file = Image.FromFile(path))
+                {
+                    loc = ReadLocation(file);
+                    loaded = new Bitmap(file);
+                }
             }
             catch (Exception e)
             {
@@ -77,7 +81,7 @@ namespace MPlayer_FormVer.ChildForms
             image?.Dispose();
             image = loaded;
             Path = path;
-            Loc = ReadLocation(image);
+            Loc = loc;
             // 単一選択でも選択が残る環境(Mono)があるため、先に解除する
             list_.PictureList.ClearSelection();
             list_.ChangeImageSelection(path);

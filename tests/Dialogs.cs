@@ -16,7 +16,7 @@ namespace MPlayer_FormVer.Tests
         /// <summary> Starts the step on the UI thread without waiting for it. </summary>
         public static IAsyncResult Begin(Action step)
         {
-            return MainForm.Instance.BeginInvoke(step);
+            return App.Form.BeginInvoke(step);
         }
 
         /// <summary> Waits for the step started by Begin to return. </summary>
@@ -25,12 +25,12 @@ namespace MPlayer_FormVer.Tests
             MainForm.Instance.EndInvoke(step);
         }
 
-        /// <summary> Waits for a modal form to show, and returns it. </summary>
-        public static Form Next(int timeoutMs = 15000)
+        /// <summary> Waits for a modal form other than those given to show, and returns it. </summary>
+        public static Form Next(params Form[] besides)
         {
             Form found = null;
             App.Wait(() => (found = App.Run(() => Application.OpenForms.Cast<Form>()
-                .LastOrDefault(f => f.Modal && f.Visible && f.IsHandleCreated))) != null, timeoutMs);
+                .LastOrDefault(f => f.Modal && f.Visible && f.IsHandleCreated && !besides.Contains(f)))) != null, 15000);
             return found;
         }
 
@@ -41,21 +41,19 @@ namespace MPlayer_FormVer.Tests
         }
 
         /// <summary> Waits for a MessageBox, returns its text and presses its button (OK, Yes...). </summary>
-        public static string Answer(string button = "OK")
+        public static string Answer(Form over = null, string button = "OK")
         {
-            var box = Next();
+            var box = over == null ? Next() : Next(over);
             string text = Text(box);
             Click(box, button);
             return text;
         }
 
+        /// <summary> Presses a button without waiting, since the click may open another modal dialog. </summary>
         public static void Click(Form form, string buttonText)
         {
-            App.Run(() =>
-            {
-                var button = All(form).OfType<Button>().First(b => b.Text.Replace("&", "") == buttonText);
-                button.PerformClick();
-            });
+            var button = App.Run(() => All(form).OfType<Button>().First(b => b.Text.Replace("&", "") == buttonText));
+            Begin(() => button.PerformClick());
         }
 
         /// <summary> Types a file name into a file dialog and presses its Save/Open button. </summary>
@@ -65,7 +63,8 @@ namespace MPlayer_FormVer.Tests
             {
                 object dialog = Owner(dialogForm);
                 ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", Any).GetValue(dialog)).Text = path;
-                ((Button)typeof(FileDialog).GetField("openSaveButton", Any).GetValue(dialog)).PerformClick();
+                var save = (Button)typeof(FileDialog).GetField("openSaveButton", Any).GetValue(dialog);
+                Begin(() => save.PerformClick());
             });
         }
 

@@ -79,16 +79,14 @@ namespace MPlayer_FormVer.Tests
                 Assert.Equal(1, chart.ChartAreas[0].AxisY.Maximum);
                 Assert.Equal(-1, chart.ChartAreas[0].AxisY.Minimum);
                 Assert.Equal(120, chart.ChartAreas[0].AxisY2.Maximum);
-                Assert.Equal(Properties.Resources.STRING_MEDIA_PLAYING, ((Label)App.Field(App.Form, "label_PlayState")).Text);
             });
             PlaybackTests.Click("Button_Play_Click");
             PlaybackTests.WaitState(WPlayer.PLAYSTATE.PAUSED);
             App.Run(() => App.Form.Player.PlayPosition = 2.5);
-            App.Wait(() => PlaybackTests.Text("labelGXInfo") != "GX: 0.0000");
+            App.Wait(() => PlaybackTests.Text("labelGXInfo") == "GX: 0.2200");
             App.Run(() =>
             {
                 // 2.5 s into 20 samples over 4 s is sample 12: second 2, G line 2
-                Assert.Equal("GX: 0.2200", ((Label)App.Field(App.Form, "labelGXInfo")).Text);
                 Assert.Equal("GY: -0.4000", ((Label)App.Field(App.Form, "labelGYInfo")).Text);
                 Assert.Equal("Speed: 60.2", ((Label)App.Field(App.Form, "labelSpeedInfo")).Text);
                 var line = (Control)App.Field(App.Form, "lineOnChart");

@@ -70,7 +70,7 @@ namespace MPlayer_FormVer.Tests
             Assert.Equal(4, App.Run(() => Player.GetPlayListCount(WPlayer.SCREEN.FRONT)));
             Assert.Equal(4, App.Run(() => ((ChildForms.PlayListWindow)App.Field(App.Form, "playlistWindow")).FilePaths.Count));
             Assert.EndsWith("230101120000.MP4", Text("labelFileName"));
-            Assert.Equal(Properties.Resources.STRING_MEDIA_PLAYING, Text("label_PlayState"));
+            App.Wait(() => Text("label_PlayState") == Properties.Resources.STRING_MEDIA_PLAYING);
             string time = Text("labelTimeDisplay");
             Thread.Sleep(1200);
             Assert.NotEqual(time, Text("labelTimeDisplay"));

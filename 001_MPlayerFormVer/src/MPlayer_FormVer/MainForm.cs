@@ -1985,14 +1985,16 @@ namespace MPlayer_FormVer
                 /* Exif part */
                 PropertyItem PropItem;
                 // PropertyItem has no public constructor, so one is taken from a 1x1 JPEG saved
-                // and read back, then reused for every tag.
+                // and read back, then reused for every tag. Where that JPEG carries no property
+                // item (libgdiplus), an empty one is made instead.
                 using (var _psImg = new Bitmap(1, 1))
                 {
                     using (System.IO.MemoryStream ms = new System.IO.MemoryStream())
                     {
                         _psImg.Save(ms, ImageFormat.Jpeg);
                         ms.Seek(0, System.IO.SeekOrigin.Begin);
-                        PropItem = Image.FromStream(ms).PropertyItems[0];
+                        PropItem = Image.FromStream(ms).PropertyItems.FirstOrDefault()
+                            ?? (PropertyItem)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(PropertyItem));
                     }
                 }
 

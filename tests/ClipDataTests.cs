@@ -43,9 +43,9 @@ namespace MPlayer_FormVer.Tests
             Assert.Equal("2023/01/01 12:02:00" + n + n + Path.Combine("PICTURE", "230101120200.JPG"), Cell(list.PictureList, 1));
             using (var thumb = new Bitmap(cached()[0]))
                 Assert.Equal(new Size(192, 108), thumb.Size);
-            // the picture thumbnail is the picture (steel blue), not the blank placeholder
+            // the picture's thumbnail is the picture (steel blue), not the blank placeholder
             App.Wait(() => new ColorClose().Equals(Color.SteelBlue.ToArgb(),
-                App.Run(() => ((Bitmap)list.PictureList.Rows[0].Cells[1].Value).GetPixel(96, 54).ToArgb())), 30000);
+                App.Run(() => ((Bitmap)list.PictureList.Rows[1].Cells[1].Value).GetPixel(96, 54).ToArgb())), 30000);
 
             // opening again reuses the cached thumbnails
             var written = cached().Select(File.GetLastWriteTimeUtc).ToList();
@@ -181,7 +181,7 @@ namespace MPlayer_FormVer.Tests
             Assert.True(nmea.ChartDatas.Datas[0].SpeedValid);
         }
 
-        class ColorClose : IEqualityComparer<int>
+        internal class ColorClose : IEqualityComparer<int>
         {
             public bool Equals(int a, int b)
             {

@@ -57,14 +57,26 @@ namespace MPlayer_FormVer.Tests
             return path;
         }
 
-        /// <summary> A JPEG picture, with EXIF GPS when lat/lon are given. </summary>
-        public static string Picture(string path, double? lat = null, double? lon = null)
+        /// <summary>
+        /// A JPEG picture, with EXIF GPS when lat/lon are given: steel blue, or in quadrants (red,
+        /// green / blue, yellow) when it has GPS.
+        /// </summary>
+        public static string Picture(string path, double? lat = null, double? lon = null, Color? color = null)
         {
             Directory.CreateDirectory(Path.GetDirectoryName(path));
             using (var bmp = new Bitmap(320, 180))
             {
                 using (var g = Graphics.FromImage(bmp))
-                    g.Clear(Color.SteelBlue);
+                {
+                    g.Clear(color ?? Color.SteelBlue);
+                    if (lat.HasValue)
+                    {
+                        g.FillRectangle(Brushes.Red, 0, 0, 160, 90);
+                        g.FillRectangle(Brushes.Lime, 160, 0, 160, 90);
+                        g.FillRectangle(Brushes.Blue, 0, 90, 160, 90);
+                        g.FillRectangle(Brushes.Yellow, 160, 90, 160, 90);
+                    }
+                }
                 if (lat.HasValue)
                 {
                     var item = (PropertyItem)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(PropertyItem));
@@ -96,7 +108,7 @@ namespace MPlayer_FormVer.Tests
                 Picture(Path.Combine(front, "PICTURE", "230101120200.JPG"));
                 Clip(Path.Combine(rear, "NORMAL", "230101120000.MP4"));
                 Clip(Path.Combine(rear, "NORMAL", "230101120010.MP4"));
-                Picture(Path.Combine(rear, "PICTURE", "230101120100.JPG"));
+                Picture(Path.Combine(rear, "PICTURE", "230101120100.JPG"), color: Color.White);
             }
             return front;
         }

@@ -118,7 +118,7 @@ namespace MPlayer_FormVer
                 gpsPolyLine = CreateTag(doc, "LineString", null, null, gpsPlaceMark);
                 // Each data set gets two geometries: a plain LineString and a gx:Track with time
                 // stamps, filled from the same filtered points.
-                gpsPolyLineTrack = CreateTag(doc, "Track", null, "http://www.google.com/kml/ext/2.2", gpsPlaceMark);
+                gpsPolyLineTrack = CreateTag(doc, "gx:Track", null, "http://www.google.com/kml/ext/2.2", gpsPlaceMark);
 
                 double prevLon = 0, prevLat = 0;
                 StringBuilder gpsSb = new StringBuilder();
@@ -126,9 +126,8 @@ namespace MPlayer_FormVer
                 foreach (var val in gmDatas_[j].Datas.Where((dat, index) => index % 5 == 0))
                 {
                     // A point is skipped if its year is the 1900 placeholder, it is out of map
-                    // range, or its longitude or latitude equals the previous kept point; both
-                    // must differ for it to be kept.
-                    if (val.DateTime.Year != StrParse.ToDateTime("1900/1/1 0:0:0").Year && Maps.IsInRange(val.Lon, val.Lat) && prevLon != val.Lon && prevLat != val.Lat)
+                    // range, or both its longitude and latitude equal the previous kept point.
+                    if (val.DateTime.Year != StrParse.ToDateTime("1900/1/1 0:0:0").Year && Maps.IsInRange(val.Lon, val.Lat) && (prevLon != val.Lon || prevLat != val.Lat))
                     {
                         prevLon = val.Lon; prevLat = val.Lat;
                         // InvariantCulture keeps "." as the decimal mark so the coordinate list
@@ -142,7 +141,7 @@ namespace MPlayer_FormVer
                         short utcDelta = MainForm.Instance.IsFileUtc ? MainForm.Instance.TimeZone : (short)(zoneInfo.BaseUtcOffset.TotalMinutes);
                         DateTime lat = val.DateTime.AddMinutes(-utcDelta);
                         CreateTag(doc, "when", lat.ToString("yyyy-MM-ddTHH:mm:ssZ"), null, gpsPolyLineTrack);
-                        CreateTag(doc, "coord", val.Lon.ToString(CultureInfo.InvariantCulture) + " " + val.Lat.ToString(CultureInfo.InvariantCulture) + " 0", "http://www.google.com/kml/ext/2.2", gpsPolyLineTrack);
+                        CreateTag(doc, "gx:coord", val.Lon.ToString(CultureInfo.InvariantCulture) + " " + val.Lat.ToString(CultureInfo.InvariantCulture) + " 0", "http://www.google.com/kml/ext/2.2", gpsPolyLineTrack);
                     }
                 }
                 CreateTag(doc, "tessellate", "1", null, gpsPolyLine);
@@ -162,7 +161,7 @@ namespace MPlayer_FormVer
                     CreateTag(doc, "name", eve.Event, null, playmark);
 
                     XmlElement look = CreateTag(doc, "LookAt", null, null, playmark);
-                    XmlElement timestamp = CreateTag(doc, "TimeStamp", null, "http://www.google.com/kml/ext/2.2", look);
+                    XmlElement timestamp = CreateTag(doc, "gx:TimeStamp", null, "http://www.google.com/kml/ext/2.2", look);
                     CreateTag(doc, "when", created.ToString("yyyy-MM-ddTHH:mm:ssZ"), null, timestamp);
                     CreateTag(doc, "longitude", string.Format(CultureInfo.InvariantCulture, "{0:f6}", eve.Lon), null, look);
                     CreateTag(doc, "latitude", string.Format(CultureInfo.InvariantCulture, "{0:f6}", eve.Lat), null, look);
@@ -248,7 +247,8 @@ namespace MPlayer_FormVer
                     // control and holds a single "data.kml" entry, i.e. a zipped KML.
                     FileSystemAccessRule auth = new FileSystemAccessRule(new NTAccount("everyone"), FileSystemRights.FullControl, AccessControlType.Allow);
                     FileSecurity security = new FileSecurity();
-                    security.AddAccessRule(auth);
+                    // Where the account cannot be resolved (Mono), the file keeps the default rights.
+                    try { security.AddAccessRule(auth); } catch (IdentityNotMappedException) { }
                     using (FileStream writer = new FileStream(filePath_, FileMode.Create, FileSystemRights.Write, FileShare.None, 16384, FileOptions.None, security))
                     {
                         using (ZipArchive archive = new ZipArchive(writer, ZipArchiveMode.Create))

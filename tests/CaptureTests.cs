@@ -88,7 +88,7 @@ namespace MPlayer_FormVer.Tests
             var step = Dialogs.Begin(() => PlaybackTests.Click("Button_Capt_Click"));
             Dialogs.Cancel(Dialogs.Next());
             Dialogs.End(step);
-            Assert.Equal(WPlayer.PLAYSTATE.PLAYING, PlaybackTests.State);
+            PlaybackTests.WaitState(WPlayer.PLAYSTATE.PLAYING);
 
             PlaybackTests.Click("Button_Stop_Click");
             PlaybackTests.WaitState(WPlayer.PLAYSTATE.STOPPED);

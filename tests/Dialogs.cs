@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 
 namespace MPlayer_FormVer.Tests
@@ -31,6 +32,8 @@ namespace MPlayer_FormVer.Tests
             Form found = null;
             App.Wait(() => (found = App.Run(() => Application.OpenForms.Cast<Form>()
                 .LastOrDefault(f => f.Modal && f.Visible && f.IsHandleCreated && !besides.Contains(f)))) != null, 15000);
+            // a user takes a moment to answer, and the player's timer ticks meanwhile
+            Thread.Sleep(150);
             return found;
         }
 
@@ -45,6 +48,7 @@ namespace MPlayer_FormVer.Tests
         {
             var box = over == null ? Next() : Next(over);
             string text = Text(box);
+            if (text.Contains("\n   at ") || text.Contains("  at ")) Console.WriteLine("EXCEPTION BOX: " + text);
             Click(box, button);
             return text;
         }

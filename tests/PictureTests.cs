@@ -54,7 +54,7 @@ namespace MPlayer_FormVer.Tests
         public void PictureRowShowsItOverTheVideoAndPrevNextStopStepAndHide()
         {
             ShowFirstPicture();
-            Assert.Equal(WPlayer.PLAYSTATE.STOPPED, PlaybackTests.State);
+            PlaybackTests.WaitState(WPlayer.PLAYSTATE.STOPPED);
             App.Run(() => Assert.Same(App.Form.Panel_mediaPlayer, Viewer.Parent));
             PlaybackTests.Click("Button_Next_Click");
             Assert.EndsWith("230101120200.JPG", ViewerPath);

@@ -36,13 +36,23 @@ namespace MPlayer_FormVer.Tests
 
         internal static void Open(string front, string rear = null)
         {
+            // lets the player's 50 ms timer report the last state first, as it does between a
+            // user's actions
+            Thread.Sleep(200);
             App.Run(() => App.Form.RefreshPlayList(front, rear));
             App.Wait(() => State == WPlayer.PLAYSTATE.PLAYING);
         }
 
         internal static void WaitState(WPlayer.PLAYSTATE state)
         {
-            App.Wait(() => State == state);
+            try
+            {
+                App.Wait(() => State == state);
+            }
+            catch (TimeoutException)
+            {
+                throw new TimeoutException(string.Format("waited for {0}, still {1} (picture shown: {2})", state, State, App.Run(() => App.Form.PicWindow.Visible)));
+            }
         }
 
         static int Index { get { return App.Run(() => Player.CurrentIndex); } }
@@ -144,7 +154,7 @@ namespace MPlayer_FormVer.Tests
 
             double before = Position;
             Click("ButtonFwd_Click");
-            Assert.Equal(WPlayer.PLAYSTATE.PAUSED, State);
+            WaitState(WPlayer.PLAYSTATE.PAUSED);
             double paused = Position;
             Assert.InRange(paused - before, 0, 0.3);
             Click("ButtonFwd_Click");

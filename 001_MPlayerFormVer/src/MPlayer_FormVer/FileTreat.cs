@@ -119,10 +119,10 @@ namespace MPlayer_FormVer
             var source = Path.GetFullPath(sourcDir_);
             var destination = Path.GetFullPath(destiDir_);
 
-            // A trailing backslash on both directories keeps "C:\a" from matching within
+            // A trailing separator on both directories keeps "C:\a" from matching within
             // "C:\ab\x"; every occurrence of the source in the path is replaced.
-            if (source.Last() != '\\') source += "\\";
-            if (destination.Last() != '\\') destination += "\\";
+            if (source.Last() != Path.DirectorySeparatorChar) source += Path.DirectorySeparatorChar;
+            if (destination.Last() != Path.DirectorySeparatorChar) destination += Path.DirectorySeparatorChar;
 
             return file.Replace(source, destination);
         }

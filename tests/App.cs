@@ -40,7 +40,19 @@ namespace MPlayer_FormVer.Tests
         {
             if (uiThread != null)
                 return;
-            uiThread = new Thread(() => Program.Main(new[] { "en-US" }));
+            uiThread = new Thread(() =>
+            {
+                // Mono posts to the sync context through one control made on the first UI thread;
+                // a program started again in this process needs one on its own thread.
+                var invoker = typeof(WindowsFormsSynchronizationContext).GetField("invoke_control", BindingFlags.Static | BindingFlags.NonPublic);
+                if (invoker != null && invoker.GetValue(null) != null)
+                {
+                    var control = new Control();
+                    control.CreateControl();
+                    invoker.SetValue(null, control);
+                }
+                Program.Main(new[] { "en-US" });
+            });
             uiThread.SetApartmentState(ApartmentState.STA);
             uiThread.IsBackground = true;
             uiThread.Start();
@@ -53,8 +65,10 @@ namespace MPlayer_FormVer.Tests
             if (uiThread == null)
                 return;
             MainForm.Instance.BeginInvoke(new Action(() => MainForm.Instance.Close()));
-            uiThread.Join(30000);
+            bool ended = uiThread.Join(30000);
             uiThread = null;
+            if (!ended)
+                throw new TimeoutException("the program did not close");
         }
 
         /// <summary> Runs f on the UI thread and returns its result. </summary>

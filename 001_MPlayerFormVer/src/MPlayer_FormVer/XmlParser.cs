@@ -68,8 +68,9 @@ namespace MPlayer_FormVer
                 // only because this FileSecurity is passed to the FileStream constructor below
                 // when the file is created.
                 var fs = new FileSecurity();
-                // The security descriptor holds just this one rule.
-                fs.AddAccessRule(ar);
+                // The security descriptor holds just this one rule. Where the account cannot be
+                // resolved (Mono), the file keeps the default rights.
+                try { fs.AddAccessRule(ar); } catch (IdentityNotMappedException) { }
 
                 // save stream to file
                 var serializer = new DataContractSerializer(typeof(Settings));

@@ -22,6 +22,7 @@ namespace MPlayer_FormVer.Tests
             public void Dispose()
             {
                 App.Stop();
+                try { System.IO.Directory.Delete(Media.Root, true); } catch (System.IO.IOException) { }
             }
         }
     }

@@ -48,7 +48,6 @@ namespace MPlayer_FormVer.Tests
         {
             var box = over == null ? Next() : Next(over);
             string text = Text(box);
-            if (text.Contains("\n   at ") || text.Contains("  at ")) Console.WriteLine("EXCEPTION BOX: " + text);
             Click(box, button);
             return text;
         }

@@ -949,6 +949,8 @@ public partial class WPlayer : Form
             dsPlayer[1].MediaChanged += DSPlayer_MediaChanged;
             dsPlayer[0].StatusChanged += DSPlayer_StatusChanged;
             dsPlayer[1].StatusChanged += DSPlayer_StatusChanged;
+            dsPlayer[0].MediaErrorOccured += DSPlayer_MediaErrorOccured;
+            dsPlayer[1].MediaErrorOccured += DSPlayer_MediaErrorOccured;
         }
         else
         {

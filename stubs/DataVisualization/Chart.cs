@@ -175,15 +175,17 @@ namespace System.Windows.Forms.DataVisualization.Charting
         }
     }
 
-    /// <summary>Chart areas of a chart; the stand-in paints only the first one.</summary>
-    public class ChartAreaCollection : IEnumerable<ChartArea>
+    /// <summary>Areas or series of a chart; each element is told which chart holds it.</summary>
+    public class ChartElementCollection<T> : IEnumerable<T>
     {
         private readonly Chart owner;
-        private readonly List<ChartArea> items = new List<ChartArea>();
+        private readonly Action<T, Chart> setOwner;
+        private readonly List<T> items = new List<T>();
 
-        internal ChartAreaCollection(Chart owner)
+        internal ChartElementCollection(Chart owner, Action<T, Chart> setOwner)
         {
             this.owner = owner;
+            this.setOwner = setOwner;
         }
 
         internal int Count
@@ -191,29 +193,29 @@ namespace System.Windows.Forms.DataVisualization.Charting
             get { return items.Count; }
         }
 
-        public ChartArea this[int index]
+        public T this[int index]
         {
             get { return items[index]; }
         }
 
-        public void Add(ChartArea item)
+        public void Add(T item)
         {
             if (item == null)
                 throw new ArgumentNullException(nameof(item));
-            item.Owner = owner;
+            setOwner(item, owner);
             items.Add(item);
             owner.Invalidate();
         }
 
         public void Clear()
         {
-            foreach (ChartArea a in items)
-                a.Owner = null;
+            foreach (T item in items)
+                setOwner(item, null);
             items.Clear();
             owner.Invalidate();
         }
 
-        public IEnumerator<ChartArea> GetEnumerator()
+        public IEnumerator<T> GetEnumerator()
         {
             return items.GetEnumerator();
         }
@@ -222,62 +224,29 @@ namespace System.Windows.Forms.DataVisualization.Charting
         {
             return GetEnumerator();
         }
+    }
+
+    /// <summary>Chart areas of a chart; the stand-in paints only the first one.</summary>
+    public class ChartAreaCollection : ChartElementCollection<ChartArea>
+    {
+        internal ChartAreaCollection(Chart owner) : base(owner, (area, chart) => area.Owner = chart)
+        {
+        }
 
         internal int IndexOfName(string name)
         {
-            for (int i = 0; i < items.Count; i++)
-                if (items[i].Name == name)
+            for (int i = 0; i < Count; i++)
+                if (this[i].Name == name)
                     return i;
             return -1;
         }
     }
 
     /// <summary>Series of a chart.</summary>
-    public class SeriesCollection : IEnumerable<Series>
+    public class SeriesCollection : ChartElementCollection<Series>
     {
-        private readonly Chart owner;
-        private readonly List<Series> items = new List<Series>();
-
-        internal SeriesCollection(Chart owner)
+        internal SeriesCollection(Chart owner) : base(owner, (series, chart) => series.Owner = chart)
         {
-            this.owner = owner;
-        }
-
-        internal int Count
-        {
-            get { return items.Count; }
-        }
-
-        public Series this[int index]
-        {
-            get { return items[index]; }
-        }
-
-        public void Add(Series item)
-        {
-            if (item == null)
-                throw new ArgumentNullException(nameof(item));
-            item.Owner = owner;
-            items.Add(item);
-            owner.Invalidate();
-        }
-
-        public void Clear()
-        {
-            foreach (Series s in items)
-                s.Owner = null;
-            items.Clear();
-            owner.Invalidate();
-        }
-
-        public IEnumerator<Series> GetEnumerator()
-        {
-            return items.GetEnumerator();
-        }
-
-        IEnumerator IEnumerable.GetEnumerator()
-        {
-            return GetEnumerator();
         }
     }
 }

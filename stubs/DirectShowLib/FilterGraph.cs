@@ -59,22 +59,9 @@ namespace DirectShowLib
         double rate = 1.0;
         readonly Stopwatch clock = new Stopwatch();
 
-        // Kept only: with no renderer nothing is drawn, heard, moved or notified.
-#pragma warning disable CS0414
-        int volume;             // hundredths of a decibel
-        IntPtr notifyWindow;
-        int notifyMessage;
-        IntPtr notifyParam;
-        IntPtr owner;
-        IntPtr messageDrain;
-        WindowStyle windowStyle;
-        WindowState windowState;
-        OABool visible;
-        OABool foreground;
-        int windowLeft, windowTop, windowWidth, windowHeight;
+        // The source rectangle the player crops to; with no renderer nothing else is drawn,
+        // heard, moved or notified, so window, destination, volume and notify values are not kept.
         int sourceLeft, sourceTop, sourceWidth, sourceHeight;
-        int destLeft, destTop, destWidth, destHeight;
-#pragma warning restore CS0414
 
         // Frame fetched by the first GetCurrentImage call (the size query) and handed out by the
         // second, so both calls agree on the size.
@@ -315,9 +302,6 @@ namespace DirectShowLib
 
         int IMediaEventEx.SetNotifyWindow(IntPtr hwnd, int lMsg, IntPtr lInstanceData)
         {
-            notifyWindow = hwnd;
-            notifyMessage = lMsg;
-            notifyParam = lInstanceData;
             return S_OK;
         }
 
@@ -327,46 +311,36 @@ namespace DirectShowLib
 
         int IVideoWindow.put_WindowStyle(WindowStyle WindowStyle)
         {
-            windowStyle = WindowStyle;
             return S_OK;
         }
 
         int IVideoWindow.put_WindowState(WindowState WindowState)
         {
-            windowState = WindowState;
             return S_OK;
         }
 
         int IVideoWindow.put_Visible(OABool Visible)
         {
-            visible = Visible;
             return S_OK;
         }
 
         int IVideoWindow.put_Owner(IntPtr Owner)
         {
-            owner = Owner;
             return S_OK;
         }
 
         int IVideoWindow.put_MessageDrain(IntPtr Drain)
         {
-            messageDrain = Drain;
             return S_OK;
         }
 
         int IVideoWindow.SetWindowForeground(OABool Focus)
         {
-            foreground = Focus;
             return S_OK;
         }
 
         int IVideoWindow.SetWindowPosition(int Left, int Top, int Width, int Height)
         {
-            windowLeft = Left;
-            windowTop = Top;
-            windowWidth = Width;
-            windowHeight = Height;
             return S_OK;
         }
 
@@ -399,10 +373,6 @@ namespace DirectShowLib
         int IBasicVideo.SetDestinationPosition(int Left, int Top, int Width, int Height)
         {
             if (!hasVideo) return E_NOINTERFACE;
-            destLeft = Left;
-            destTop = Top;
-            destWidth = Width;
-            destHeight = Height;
             return S_OK;
         }
 
@@ -479,14 +449,13 @@ namespace DirectShowLib
         #region IBasicAudio
 
         /// <summary>
-        /// Keeps the volume. E_INVALIDARG outside -10000..0; E_NOTIMPL without an audio stream,
+        /// Checks the volume (nothing is heard). E_INVALIDARG outside -10000..0; E_NOTIMPL without an audio stream,
         /// as the Filter Graph Manager answers when no audio renderer is in the graph.
         /// </summary>
         int IBasicAudio.put_Volume(int lVolume)
         {
             if (lVolume < -10000 || lVolume > 0) return E_INVALIDARG;
             if (!hasAudio) return E_NOTIMPL;
-            volume = lVolume;
             return S_OK;
         }
 

@@ -57,12 +57,7 @@ namespace MPlayer_FormVer.DataProcessing
             item_.Type = GetType(id_);
             item_.Len = value_.Length;
             item_.Value = value_;
-            var copy = (PropertyItem)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(PropertyItem));
-            copy.Id = item_.Id;
-            copy.Type = item_.Type;
-            copy.Len = item_.Len;
-            copy.Value = (byte[])value_.Clone();
-            tags.GetOrCreateValue(bmp_)[copy.Id] = copy;
+            tags.GetOrCreateValue(bmp_)[item_.Id] = CreateItem(item_.Id, item_.Type, (byte[])value_.Clone());
         }
 
         /// <summary>

@@ -188,6 +188,16 @@ namespace MPlayer_FormVer.Tests
             Assert.Equal(WPlayer.PLAYSTATE.PAUSED, State);
             Assert.Equal(position, Position, 1);
 
+            // paused on the front camera, each switch shows the other camera paused there too
+            foreach (string button in new[] { "ButtonCamRear_Click", "ButtonCamFront_Click", "ButtonCamRear_Click" })
+            {
+                Click(button);
+                Thread.Sleep(200);
+                Assert.Equal(1, Index);
+                Assert.Equal(WPlayer.PLAYSTATE.PAUSED, State);
+                Assert.Equal(position, Position, 1);
+            }
+
             // a rear-only folder plays as the front camera, and then there is no rear camera
             Open(null, rear);
             Assert.Contains("rear", App.Run(() => Player.FilePath));

@@ -627,7 +627,7 @@ public class DSP : Form
     /// decoder found by friendly name, an optional flip filter, a chosen video renderer and an
     /// audio renderer. When any piece is missing or fails to connect, it lets the graph builder's
     /// RenderFile build the chain instead. Its PlayState is a cached field refreshed by Timer_Tick,
-    /// VideoSize and WaitState, not a live query.
+    /// VideoSize and WaitState and set to stopped by Stop, not a live query.
     /// </summary>
     public class DSNP : Form
     {
@@ -1292,7 +1292,7 @@ public class DSP : Form
         /// </summary>
         public PLAYSTATE PlayState
         {
-            // Returns the cached value; WaitState, VideoSize or a tick refreshes it.
+            // Returns the cached value; WaitState, VideoSize or a tick refreshes it, and Stop sets it.
             get { return playState; }
         }
 
@@ -1671,6 +1671,7 @@ public class DSP : Form
             if (mediaControl == null) return false;
 
             mediaControl.Stop();
+            playState = PLAYSTATE.STOPPED;
             // This always resolves to 0 through the setter's clamp, whatever the cached state.
             PlayPosition = 0.0;
             if (videoWindow != null)

@@ -91,7 +91,7 @@ namespace MPlayer_FormVer.Tests
         }
 
         [Fact]
-        public void BackupRefusesBadNamesLittleSpaceAndDoesNothingWithoutTicks()
+        public void BackupRefusesBadNamesLittleSpaceAndNoTicks()
         {
             string source = Source("backupRefusals");
             string destination = Path.Combine(Media.Root, "backupRefusalsTo");
@@ -112,8 +112,7 @@ namespace MPlayer_FormVer.Tests
 
             Dialogs.Click(w, Properties.Resources.STRING_UNCHECK_ALL);
             Execute(w, "fresh");
-            App.Run(() => { });                                           // the click has been handled
-            Assert.Same(w, Dialogs.Next());                               // no question, the window stays
+            Assert.Equal(Properties.Resources.STRING_NO_SELECT, Dialogs.Answer(w));
             Assert.Equal(new[] { "taken" }, Directory.GetDirectories(destination).Select(Path.GetFileName));
             Dialogs.Click(w, Properties.Resources.STRING_CANCEL);
             Dialogs.End(step);

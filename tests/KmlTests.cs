@@ -104,6 +104,10 @@ namespace MPlayer_FormVer.Tests
             App.Run(() => new KmlCreate().CreateKml(path, new List<LocationDataSet> { new LocationDataSet("x.NMEA", points, points[0].DateTime) }, new List<EventData>(), false));
             var line = XDocument.Load(path).Descendants(Kml + "coordinates").First().Value.Trim().Split(' ');
             Assert.Equal(new[] { "139.500000,35.100000,0.0", "139.500000,35.200000,0.0", "139.500000,35.300000,0.0" }, line);
+
+            // a file that cannot be written is reported as a failure
+            string missing = Path.Combine(Media.Root, "kml", "missing", "filter.kml");
+            Assert.False(App.Run(() => new KmlCreate().CreateKml(missing, new List<LocationDataSet> { new LocationDataSet("x.NMEA", points, points[0].DateTime) }, new List<EventData>(), false)));
         }
     }
 }

@@ -36,7 +36,14 @@ namespace MPlayer_FormVer.Tests
             Assert.Equal(backup, App.Form.Settings.BackupPath);
             Assert.Equal(35, App.Run(() => App.Form.GetMediaPlayerVolume()));
 
+            // a settings file that cannot be written is reported on closing
+            File.Delete(file);
+            Directory.CreateDirectory(file);
+            var answer = System.Threading.Tasks.Task.Run(() => Dialogs.Answer());
             App.Stop();
+            Assert.Equal(Properties.Resources.STRING_SET_NONWRITE, answer.Result);
+            Directory.Delete(file);
+
             File.WriteAllText(file, "<Settings><Volume>35");
             App.Start();
             Assert.Equal(50, App.Form.Settings.Volume);

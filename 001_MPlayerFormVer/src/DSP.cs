@@ -2315,7 +2315,8 @@ public class DSP : Form
                     if (useDshow)
                     {
                         splitter = vCodec = aCodec = vRender = aRender = source = rotate = null;
-                        build.RenderFile(path_, path_);
+                        hr = build.RenderFile(path_, path_);
+                        Marshal.ThrowExceptionForHR(hr);
                         MainForm.Log.Write("RenderFileで再生");
                         videoWindow = (IVideoWindow)build;
                         basicVideo = (IBasicVideo)build;
@@ -3309,9 +3310,9 @@ public class DSP : Form
         /// <returns></returns>
         public bool Fwd()
         {
-            // Needs mediaPosition; pauses when playing and steps by AvgTimePerFrame through Seek's
-            // clamp.
-            if (mediaPosition == null) return false;
+            // Needs mediaPosition and basicVideo, which Stop drops; pauses when playing and steps
+            // by AvgTimePerFrame through Seek's clamp.
+            if (mediaPosition == null || basicVideo == null) return false;
             if (PlayState == PLAYSTATE.PLAYING)
                 Pause();
             double pos = mediaPosition.CurrentPosition;
@@ -3325,7 +3326,7 @@ public class DSP : Form
         /// <returns>戻すことができたらTrue、できかったらFalse</returns>
         public bool Bwd()
         {
-            if (mediaPosition == null) return false;
+            if (mediaPosition == null || basicVideo == null) return false;
             if (PlayState == PLAYSTATE.PLAYING)
                 Pause();
             double pos = mediaPosition.CurrentPosition;

@@ -1,6 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 using System.Security;
+using System.Text;
 
 /// <summary>
 /// This COM interface is matched by its GUID, and the method order must follow the native vtable,
@@ -17,7 +18,7 @@ public interface ISettingsInterface
     int GetParameter(
         [In, MarshalAs(UnmanagedType.LPStr)] string type,
         [In, MarshalAs(UnmanagedType.I4)] int buffersize,
-        [In, Out, MarshalAs(UnmanagedType.LPStr)] string value,
+        [In, Out, MarshalAs(UnmanagedType.LPStr)] StringBuilder value,
         [In, Out, MarshalAs(UnmanagedType.I4)] ref int length);
 
     [PreserveSig]

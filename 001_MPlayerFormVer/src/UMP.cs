@@ -96,11 +96,6 @@ public class UMP : UserControl
         me.Player.MediaOpened += MediaOpened;
     }
 
-    ~UMP()
-    {
-        ClearPlayList();
-        me = null;
-    }
     #region プロパティ
     //曲切り替わり時イベント
     public EventHandler MediaChanged
@@ -337,7 +332,7 @@ public class UMP : UserControl
     #region メソッド
     // 再生
     public bool Play(){
-        if ( playList.Count<0 ){ return false; }
+        if ( playList.Count==0 ){ return false; }
         // A negative index, as after ClearPlayList or the end of the list, restarts playback from
         // the first entry.
         if ( index<0 )
@@ -364,7 +359,7 @@ public class UMP : UserControl
     }
     // 再生
     public bool Play(int index_, double sec_ = 0.0){
-        if ( playList.Count<0 ){ return false; }
+        if ( playList.Count==0 ){ return false; }
         // The range is checked before index changes, so an out-of-range call keeps the current
         // entry; an empty path returns false after index has already moved.
         if ( index_<0 || Count-1<index_ ) return false;
@@ -562,6 +557,7 @@ public class UMP : UserControl
         // ShowDialog blocks until the window closes on a key, a click or a stop; the lines after
         // it then restore normal docking.
         fullScreenWnd.ShowDialog();
+        fullScreenWnd.Dispose();
         fullScreen = false;
 
         DockNormal();
@@ -705,7 +701,10 @@ public class UMP : UserControl
         // ウィンドウ閉じる時
         private void WndClosing(object sender, EventArgs e){
             // Runs during Close, before ShowDialog returns: the parent's setter calls DockNormal,
-            // which moves emHost back into innerPanel while this window is still open.
+            // which moves emHost back into innerPanel while this window is still open. The
+            // timer and the message filter are released, since this window is not shown again.
+            tm.Dispose();
+            Application.RemoveMessageFilter(this);
             parent.FullScreen = false;
         }
 
@@ -730,8 +729,13 @@ public class UMP : UserControl
     /// <param name="disposing">マネージ リソースが破棄される場合 true、破棄されない場合は false です。</param>
     protected override void Dispose( bool disposing )
     {
-        // Only the designer container is disposed here; base.Dispose then disposes the child
-        // controls.
+        // The playlist is cleared on the UI thread here, never from the finalizer thread; then
+        // the designer container is disposed, and base.Dispose disposes the child controls.
+        if( disposing && me!=null )
+        {
+            ClearPlayList();
+            me = null;
+        }
         if( disposing && (components != null) )
         {
             components.Dispose();

@@ -521,7 +521,7 @@ public partial class WPlayer : Form
                     switch (ftstate)
                     {
                         case UMP.PLAYSTATE.PAUSED:
-                            if (rtstate == UMP.PLAYSTATE.PAUSED)
+                            if (rtstate == UMP.PLAYSTATE.PAUSED && umPlayer[1].CurrentIndex == playIndex)
                                 umPlayer[1].PlayPosition = playPox;
                             else
                             {
@@ -530,7 +530,7 @@ public partial class WPlayer : Form
                             }
                             break;
                         case UMP.PLAYSTATE.PLAYING:
-                            if (rtstate == UMP.PLAYSTATE.PAUSED)
+                            if (rtstate == UMP.PLAYSTATE.PAUSED && umPlayer[1].CurrentIndex == playIndex)
                             {
                                 umPlayer[1].PlayPosition = playPox;
                                 umPlayer[1].Play();
@@ -565,7 +565,7 @@ public partial class WPlayer : Form
                     switch (rtstate)
                     {
                         case UMP.PLAYSTATE.PAUSED:
-                            if (ftstate == UMP.PLAYSTATE.PAUSED)
+                            if (ftstate == UMP.PLAYSTATE.PAUSED && umPlayer[0].CurrentIndex == playIndex)
                                 umPlayer[0].PlayPosition = playPox;
                             else
                             {
@@ -574,7 +574,7 @@ public partial class WPlayer : Form
                             }
                             break;
                         case UMP.PLAYSTATE.PLAYING:
-                            if (ftstate == UMP.PLAYSTATE.PAUSED)
+                            if (ftstate == UMP.PLAYSTATE.PAUSED && umPlayer[0].CurrentIndex == playIndex)
                             {
                                 umPlayer[0].PlayPosition = playPox;
                                 umPlayer[0].Play();

@@ -44,6 +44,8 @@ namespace WpfMediaElement
             }
             set {
                 this.MediaElement1 = value;
+                // The reflected helper belongs to the replaced element, so State looks it up again.
+                this.hlp = null;
             }
         }
 

@@ -112,13 +112,11 @@ namespace DirectShowLib
         }
 
         /// <summary>
-        /// Probes the file with ffprobe. Failure is thrown as a COMException carrying the HRESULT,
-        /// the way an interop method without PreserveSig reports a failed HRESULT:
-        /// VFW_E_NOT_FOUND for a missing file, VFW_E_UNKNOWN_FILE_TYPE for one ffprobe cannot
-        /// read or that has no audio or video stream, E_FAIL when ffprobe cannot be run.
-        /// The graph is left stopped at position 0.
+        /// Probes the file with ffprobe and returns the HRESULT: VFW_E_NOT_FOUND for a missing
+        /// file, VFW_E_UNKNOWN_FILE_TYPE for one ffprobe cannot read or that has no audio or video
+        /// stream, E_FAIL when ffprobe cannot be run. The graph is left stopped at position 0.
         /// </summary>
-        void IGraphBuilder.RenderFile(string lpcwstrFile, string lpcwstrPlayList)
+        int IGraphBuilder.RenderFile(string lpcwstrFile, string lpcwstrPlayList)
         {
             lock (sync)
             {
@@ -130,15 +128,23 @@ namespace DirectShowLib
             }
 
             if (string.IsNullOrEmpty(lpcwstrFile) || !File.Exists(lpcwstrFile))
-                throw new COMException("File not found: " + lpcwstrFile, VFW_E_NOT_FOUND);
+                return VFW_E_NOT_FOUND;
             string url = "file:" + Path.GetFullPath(lpcwstrFile);
 
-            byte[] output = RunTool("ffprobe",
-                "-v error -show_entries stream=codec_type,width,height,avg_frame_rate,r_frame_rate,duration:format=duration -of compact -i "
-                + Quote(url), out int exitCode, out string errors);
+            byte[] output;
+            int exitCode;
+            try
+            {
+                output = RunTool("ffprobe",
+                    "-v error -show_entries stream=codec_type,width,height,avg_frame_rate,r_frame_rate,duration:format=duration -of compact -i "
+                    + Quote(url), out exitCode, out string errors);
+            }
+            catch (COMException e)
+            {
+                return e.ErrorCode;
+            }
             if (exitCode != 0)
-                throw new COMException("ffprobe cannot read " + lpcwstrFile + ": " + errors.Trim(),
-                    VFW_E_UNKNOWN_FILE_TYPE);
+                return VFW_E_UNKNOWN_FILE_TYPE;
 
             // Lines look like "stream|codec_type=video|width=640|height=360|...|duration=4.0" and
             // "format|duration=4.018". The first video stream supplies size, rate and length.
@@ -169,7 +175,7 @@ namespace DirectShowLib
                 }
             }
             if (!video && !audio)
-                throw new COMException("No audio or video stream in " + lpcwstrFile, VFW_E_UNKNOWN_FILE_TYPE);
+                return VFW_E_UNKNOWN_FILE_TYPE;
             if (dur <= 0) dur = vdur;
 
             lock (sync)
@@ -184,6 +190,7 @@ namespace DirectShowLib
                 videoDuration = vdur > 0 ? Math.Min(vdur, duration) : duration;
                 rendered = true;
             }
+            return S_OK;
         }
 
         #endregion

@@ -6,7 +6,7 @@
  *
  * This file holds the interfaces. They are plain managed interfaces (no COM), each with only the
  * members DSP.cs calls. Methods return an HRESULT as an int (0 is S_OK), like DirectShowLib's
- * PreserveSig methods, except IGraphBuilder.RenderFile, which reports failure by throwing.
+ * PreserveSig methods.
  */
 using System;
 
@@ -70,12 +70,8 @@ namespace DirectShowLib
     {
         int Connect(IPin ppinOut, IPin ppinIn);
 
-        /// <summary>
-        /// Builds the graph that plays lpcwstrFile. In DirectShowLib this method is not
-        /// PreserveSig, so a failed HRESULT arrives as a COMException whose ErrorCode is the
-        /// HRESULT; this stand-in throws the same way.
-        /// </summary>
-        void RenderFile(string lpcwstrFile, string lpcwstrPlayList);
+        /// <summary>Builds the graph that plays lpcwstrFile and returns the HRESULT.</summary>
+        int RenderFile(string lpcwstrFile, string lpcwstrPlayList);
 
         int Abort();
     }

@@ -50,6 +50,7 @@ int32_t GetDiskFreeSpaceA(const char *path, uint32_t *spc, uint32_t *bps, uint32
 /* No shell change notifications on this machine: registration returns 0 (no id). */
 uint32_t SHChangeNotifyRegister(intptr_t hwnd, int32_t sources, uint32_t events, uint32_t msg,
                                 int32_t entries, void *entry) { return 0; }
+int32_t SHChangeNotifyDeregister(uint32_t id) { return 0; }
 
 /* No shell item ids here: nothing is converted. */
 int32_t SHGetPathFromIDList(void *pidl, char *path) { return 0; }

@@ -81,9 +81,8 @@ namespace MPlayer_FormVer
                     //tripIDの取得
                     if (locDatas.Count > 0)
                     {
-                        // The format uses "hh", the hour on a 12-hour clock, in the place of the
-                        // day.
-                        item.Value.TripID = locDatas.First().DateTime.ToString("yyyyMMhh");
+                        // One trip ID per day of the first point.
+                        item.Value.TripID = locDatas.First().DateTime.ToString("yyyyMMdd");
                     }
                 }
                 #endregion

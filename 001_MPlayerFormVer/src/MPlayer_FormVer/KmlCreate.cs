@@ -140,7 +140,7 @@ namespace MPlayer_FormVer
                         // suffix; e.g. 540 minutes turns 18:00 into 09:00.
                         short utcDelta = MainForm.Instance.IsFileUtc ? MainForm.Instance.TimeZone : (short)(zoneInfo.BaseUtcOffset.TotalMinutes);
                         DateTime lat = val.DateTime.AddMinutes(-utcDelta);
-                        CreateTag(doc, "when", lat.ToString("yyyy-MM-ddTHH:mm:ssZ"), null, gpsPolyLineTrack);
+                        CreateTag(doc, "when", lat.ToString("yyyy-MM-ddTHH:mm:ssZ", CultureInfo.InvariantCulture), null, gpsPolyLineTrack);
                         CreateTag(doc, "gx:coord", val.Lon.ToString(CultureInfo.InvariantCulture) + " " + val.Lat.ToString(CultureInfo.InvariantCulture) + " 0", "http://www.google.com/kml/ext/2.2", gpsPolyLineTrack);
                     }
                 }
@@ -162,7 +162,7 @@ namespace MPlayer_FormVer
 
                     XmlElement look = CreateTag(doc, "LookAt", null, null, playmark);
                     XmlElement timestamp = CreateTag(doc, "gx:TimeStamp", null, "http://www.google.com/kml/ext/2.2", look);
-                    CreateTag(doc, "when", created.ToString("yyyy-MM-ddTHH:mm:ssZ"), null, timestamp);
+                    CreateTag(doc, "when", created.ToString("yyyy-MM-ddTHH:mm:ssZ", CultureInfo.InvariantCulture), null, timestamp);
                     CreateTag(doc, "longitude", string.Format(CultureInfo.InvariantCulture, "{0:f6}", eve.Lon), null, look);
                     CreateTag(doc, "latitude", string.Format(CultureInfo.InvariantCulture, "{0:f6}", eve.Lat), null, look);
                     CreateTag(doc, "altitude", "0", null, look);
@@ -243,9 +243,9 @@ namespace MPlayer_FormVer
             {
                 if (compress_)
                 {
-                    // When compressed, the file is created with an ACL giving Everyone full
+                    // When compressed, the file is created with an ACL giving the current user full
                     // control and holds a single "data.kml" entry, i.e. a zipped KML.
-                    FileSystemAccessRule auth = new FileSystemAccessRule(new NTAccount("everyone"), FileSystemRights.FullControl, AccessControlType.Allow);
+                    FileSystemAccessRule auth = new FileSystemAccessRule(new NTAccount(WindowsIdentity.GetCurrent().Name), FileSystemRights.FullControl, AccessControlType.Allow);
                     FileSecurity security = new FileSecurity();
                     // Where the account cannot be resolved (Mono), the file keeps the default rights.
                     try { security.AddAccessRule(auth); } catch (IdentityNotMappedException) { }
@@ -265,6 +265,7 @@ namespace MPlayer_FormVer
             catch (Exception exp)
             {
                 MainForm.Log.Write(exp.ToString());
+                return false;
             }
             return true;
         }

@@ -536,7 +536,9 @@ namespace MPlayer_FormVer
         private void MainForm_FormClosing(object sender, FormClosingEventArgs e)
         {
             DeleteExtraThumbs();
-            new XmlParser().WriteXml(Settings);
+            // A failed save is reported once, not again when Application.Exit below re-enters.
+            if (!new XmlParser().WriteXml(Settings) && e.CloseReason != CloseReason.ApplicationExitCall)
+                MessageBox.Show(Properties.Resources.STRING_SET_NONWRITE);
             // Owned child windows are detached and disposed before the application exits.
             foreach (Form owned in OwnedForms)
             {
@@ -825,7 +827,7 @@ namespace MPlayer_FormVer
                 // below act on the loaded document.
                 do
                     Application.DoEvents();
-                while (this.mapWindow.Browser.IsBusy && this.mapWindow.Browser.ReadyState != WebBrowserReadyState.Complete);
+                while (this.mapWindow.Browser.IsBusy || this.mapWindow.Browser.ReadyState != WebBrowserReadyState.Complete);
             }
             catch (Exception) { }
             Maps.RemoveLayers(mapWindow.Browser);
@@ -1268,6 +1270,7 @@ namespace MPlayer_FormVer
                                     txtGrp.DrawString(((int)speed).ToString(), arial, Brushes.White,
                                         new Point((int)((txtBmp.Width - measureSize.Width) / 2), (int)(((txtBmp.Height - measureSize.Height) / 2) + 1)));
                                     
+                                    picBoxSpeedMeter.Image?.Dispose();
                                     picBoxSpeedMeter.Image = ImageProcess.OverlayBmp(mainBmp, new Bitmap[] { rotatedBmp, txtBmp });
                                 }
                             }
@@ -1368,8 +1371,8 @@ namespace MPlayer_FormVer
                 // Only an exact lowercase ".kmz" extension produces KMZ. Any other extension
                 // produces KML.
                 bool exportKmz = (Path.GetExtension(dlg.FileName) == ".kmz");
-                kmlCreate.CreateKml(dlg.FileName, initLocationDatas[index_Base], eventDatas[index_Base], exportKmz);
-                MessageBox.Show(Properties.Resources.STRING_KML_CREATED);
+                if (kmlCreate.CreateKml(dlg.FileName, initLocationDatas[index_Base], eventDatas[index_Base], exportKmz))
+                    MessageBox.Show(Properties.Resources.STRING_KML_CREATED);
             }
         }
 
@@ -1977,6 +1980,7 @@ namespace MPlayer_FormVer
 
                 if (dlg.ShowDialog() == DialogResult.Cancel)
                 {
+                    bmp.Dispose();
                     if (currentState == WPlayer.PLAYSTATE.PLAYING)
                         player.Pause();
                     return false;
@@ -2341,7 +2345,7 @@ namespace MPlayer_FormVer
 
                         SHNOTIFYSTRUCT shNotify1 = (SHNOTIFYSTRUCT)Marshal.PtrToStructure(m.WParam, typeof(SHNOTIFYSTRUCT));
                         StringBuilder path = new StringBuilder(string.Empty);
-                        SHGetPathFromIDList((IntPtr)shNotify1.DwItem1, path);
+                        SHGetPathFromIDList(shNotify1.DwItem1, path);
                         DriveInfo drive = new DriveInfo(path.ToString());
                         // The first two characters of the path are the drive letter. They are used
                         // to find that drive's combo entry and refresh its volume label.
@@ -2692,8 +2696,8 @@ namespace MPlayer_FormVer
         // ---SHNOTIFYSTRUCT ---
         private struct SHNOTIFYSTRUCT
         {
-            public uint DwItem1;
-            public uint DwItem2;
+            public IntPtr DwItem1;
+            public IntPtr DwItem2;
         }
 
         // ---SHChangeNotifyregister SHCNE HwndEvents---

@@ -45,8 +45,8 @@ namespace MPlayer_FormVer
 
             try
             {
-                Microsoft.Win32.RegistryKey regKey = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Microsoft\.NETFramework\v4.0.30319\");
-                regKey.SetValue("SchUseStrongCrypto", 1);
+                using (Microsoft.Win32.RegistryKey regKey = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Microsoft\.NETFramework\v4.0.30319\"))
+                    regKey.SetValue("SchUseStrongCrypto", 1);
             }
             catch (Exception e)
             {
@@ -119,6 +119,7 @@ namespace MPlayer_FormVer
                     fileText = targetPage.DocumentText
                         .Replace("</pre>", string.Empty)
                         .Replace("<pre>", string.Empty);
+                    targetPage.Dispose();
                 }
 
                 // CoreURLをパースしてAPIのURL、TILEのURL、著作権表記を取得する
@@ -295,7 +296,13 @@ namespace MPlayer_FormVer
             }
 
             string layerName = Resources.STRING_ROUTE + ": " + locDataSet_.InfoFileDate.ToString(Resources.FORMAT_DATE, Thread.CurrentThread.CurrentUICulture);
-            browser.Document.InvokeScript("addLineLayers", new[] { CreateLineString(locDataSet_.Datas), layerName });          
+            // No point in range gives an empty line, which is not drawn.
+            string lineString = CreateLineString(locDataSet_.Datas);
+            if (lineString.Length == 0)
+            {
+                return;
+            }
+            browser.Document.InvokeScript("addLineLayers", new[] { lineString, layerName });          
         }
 
 
@@ -1003,7 +1010,7 @@ namespace MPlayer_FormVer
                 // マウスカーソルが重なったときの処理
                 marker.events.register('mouseover', marker, function(evt)
                {
-                    var str = event.split(',');  // EVENT番号とEVENT内容を分割 (前方がEVENT番号、後方がEVENT内容)
+                    var str = [event.split(',')[0], event.substring(event.indexOf(',') + 1)];  // EVENT番号とEVENT内容を分割 (前方がEVENT番号、後方がEVENT内容)
                     marker.id = str[0];          // 番号部分をIDとして登録 (「1」など)
  
                     // 直前まで表示されているポップアップがある場合は後始末する                    
@@ -1083,7 +1090,7 @@ namespace MPlayer_FormVer
                 // マウスカーソルが重なったときの処理
                 marker.events.register('mouseover', marker, function(evt)
                {                   
-                    var str = fileInfo.split(',');  // ファイル番号とファイル内容を分割 (前方がファイル番号、後方がファイル内容)
+                    var str = [fileInfo.split(',')[0], fileInfo.substring(fileInfo.indexOf(',') + 1)];  // ファイル番号とファイル内容を分割 (前方がファイル番号、後方がファイル内容)
                     marker.id = str[0];             // 番号部分をIDとして登録 (「1」など)
  
                     // 直前まで表示されているポップアップがある場合は後始末する

@@ -51,7 +51,8 @@ namespace MPlayer_FormVer
             base.OnPaint(e);
 
             //背景色
-            e.Graphics.FillRectangle(new SolidBrush(BgColor), this.ClientRectangle);
+            using (Brush brush = new SolidBrush(BgColor))
+                e.Graphics.FillRectangle(brush, this.ClientRectangle);
 
             //タブが無いなら、抜ける
             if (TabPages.Count == 0) return;
@@ -63,7 +64,7 @@ namespace MPlayer_FormVer
             Rectangle rect = new Rectangle(tabPage.Bounds.X - 2, tabPage.Bounds.Y - 2, tabPage.Bounds.Width + 5, tabPage.Bounds.Height + 5);
 
             //白線
-            using (Pen pen = new Pen(new SolidBrush(ActiveTabs.Border.Color), ActiveTabs.Border.Width))
+            using (Pen pen = new Pen(ActiveTabs.Border.Color, ActiveTabs.Border.Width))
                 e.Graphics.DrawRectangle(pen, rect);
 
 
@@ -120,26 +121,34 @@ namespace MPlayer_FormVer
                     if (tabState == TabItemState.Selected)
                     {
                         //背景部分の描画
-                        gp.FillRectangle(new SolidBrush(ActiveTabs.BackColor), new Rectangle(1, 0, image.Width - 1, image.Height));
+                        using (Brush brush = new SolidBrush(ActiveTabs.BackColor))
+                            gp.FillRectangle(brush, new Rectangle(1, 0, image.Width - 1, image.Height));
                         //外枠線
-                        gp.DrawLine(new Pen(new SolidBrush(ActiveTabs.Border.Color), ActiveTabs.Border.Width), 1, 1, image.Width - 1, 1);
-                        // The selected tab has no bottom line, so it stays open toward the page.
-                        gp.DrawLine(new Pen(new SolidBrush(ActiveTabs.Border.Color), ActiveTabs.Border.Width), 0, 1, 0, image.Height - 2);
-                        gp.DrawLine(new Pen(new SolidBrush(ActiveTabs.Border.Color), ActiveTabs.Border.Width), image.Width - 1, 1, image.Width - 1, image.Height - 2);
+                        using (Pen pen = new Pen(ActiveTabs.Border.Color, ActiveTabs.Border.Width))
+                        {
+                            gp.DrawLine(pen, 1, 1, image.Width - 1, 1);
+                            // The selected tab has no bottom line, so it stays open toward the page.
+                            gp.DrawLine(pen, 0, 1, 0, image.Height - 2);
+                            gp.DrawLine(pen, image.Width - 1, 1, image.Width - 1, image.Height - 2);
+                        }
                         //下方向以外は、ここで文字描画
                         if (this.Alignment != TabAlignment.Bottom)
-                            gp.DrawString(tabName, tabPage.Font, new SolidBrush(ActiveTabs.TextColor), new Rectangle(0, 0, image.Width, image.Height + 1), sf);
+                            using (Brush brush = new SolidBrush(ActiveTabs.TextColor))
+                                gp.DrawString(tabName, tabPage.Font, brush, new Rectangle(0, 0, image.Width, image.Height + 1), sf);
                     }
                 }
                 else
                 {
                     //背景部分の描画
-                    gp.FillRectangle(new SolidBrush(NormalTabs.BackColor), new Rectangle(0, 0, image.Width, image.Height));
+                    using (Brush brush = new SolidBrush(NormalTabs.BackColor))
+                        gp.FillRectangle(brush, new Rectangle(0, 0, image.Width, image.Height));
                     //外枠線
-                    gp.DrawRectangle(new Pen(new SolidBrush(NormalTabs.Border.Color), NormalTabs.Border.Width), new Rectangle(0, 0, image.Width, image.Height));
+                    using (Pen pen = new Pen(NormalTabs.Border.Color, NormalTabs.Border.Width))
+                        gp.DrawRectangle(pen, new Rectangle(0, 0, image.Width, image.Height));
                     //下方向以外は、ここで文字描画
                     if (this.Alignment != TabAlignment.Bottom)
-                        gp.DrawString(tabName, tabPage.Font, new SolidBrush(NormalTabs.TextColor), new Rectangle(0, 0, image.Width, image.Height + 1), sf);
+                        using (Brush brush = new SolidBrush(NormalTabs.TextColor))
+                            gp.DrawString(tabName, tabPage.Font, brush, new Rectangle(0, 0, image.Width, image.Height + 1), sf);
                 }
                 //描画終了
                 gp.Dispose();
@@ -164,19 +173,20 @@ namespace MPlayer_FormVer
                     {
                         if (tabState == TabItemState.Selected)
                         {
-                            gp.DrawString(tabName, tabPage.Font, new SolidBrush(ActiveTabs.TextColor), new Rectangle(0, 0, image.Width, image.Height + 1), sf);
+                            using (Brush brush = new SolidBrush(ActiveTabs.TextColor))
+                                gp.DrawString(tabName, tabPage.Font, brush, new Rectangle(0, 0, image.Width, image.Height + 1), sf);
                         }
                     }
                     else
                     {
-                        gp.DrawString(tabName, tabPage.Font, new SolidBrush(NormalTabs.TextColor), new Rectangle(0, 0, image.Width, image.Height + 1), sf);
+                        using (Brush brush = new SolidBrush(NormalTabs.TextColor))
+                            gp.DrawString(tabName, tabPage.Font, brush, new Rectangle(0, 0, image.Width, image.Height + 1), sf);
                     }
 
                     //終了
                     gp.Dispose();
-                    // The StringFormat is disposed only in the Bottom branch.
-                    sf.Dispose();
                 }
+                sf.Dispose();
 
                 //作成したイメージを貼り付け
                 e.Graphics.DrawImage((Image)image, tabRect.X, tabRect.Y, image.Width, image.Height);

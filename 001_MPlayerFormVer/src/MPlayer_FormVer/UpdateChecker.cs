@@ -45,9 +45,9 @@ namespace MPlayer_FormVer
         /// </summary>
         ~UpdateChecker()
         {
-            // This passes true from the finalizer, so the worker's handlers are detached and it is
-            // disposed on the finalizer thread as well.
-            Dispose(true);
+            // This passes false from the finalizer, so the worker, which may already be finalized,
+            // is not touched on the finalizer thread.
+            Dispose(false);
         }
 
         /// <summary>

@@ -54,19 +54,19 @@ namespace MPlayer_FormVer
         /// Write <see cref="Settings"/> instance to setting file
         /// </summary>
         /// <param name="sp">The setting instance which want to be saved.</param>
-        public void WriteXml(Settings sp)
+        /// <returns>false when the file could not be written.</returns>
+        public bool WriteXml(Settings sp)
         {
-            // Write errors are swallowed, so the caller cannot tell whether the file was saved.
             try
             {
                 // setting access right
                 var ar = new FileSystemAccessRule(
-                    new NTAccount("everyone"),
+                    new NTAccount(WindowsIdentity.GetCurrent().Name),
                     FileSystemRights.FullControl,
                     AccessControlType.Allow);
-                // The access rule grants FullControl to the "everyone" account. It takes effect
-                // only because this FileSecurity is passed to the FileStream constructor below
-                // when the file is created.
+                // The access rule grants FullControl to the current user's account only. It takes
+                // effect only because this FileSecurity is passed to the FileStream constructor
+                // below when the file is created.
                 var fs = new FileSecurity();
                 // The security descriptor holds just this one rule. Where the account cannot be
                 // resolved (Mono), the file keeps the default rights.
@@ -82,9 +82,11 @@ namespace MPlayer_FormVer
                     // to disk.
                     serializer.WriteObject(stream, sp);
                 }
+                return true;
             }
             catch (Exception)
             {
+                return false;
             }
         }
 
@@ -194,7 +196,7 @@ namespace MPlayer_FormVer
                 this.Volume = this.DefaultVolume;
 
                 // backward compatible
-                int v = (Environment.OSVersion.Version.Major < 6 || Environment.OSVersion.Version.Minor < 2) ? 0 : 1;
+                int v = (Environment.OSVersion.Version.Major < 6 || (Environment.OSVersion.Version.Major == 6 && Environment.OSVersion.Version.Minor < 2)) ? 0 : 1;
 
                 /* PLAYER_MODE */
                 this.PlayerMode = (PLAYERMODE)v;

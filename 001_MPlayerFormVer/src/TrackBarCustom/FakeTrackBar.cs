@@ -21,7 +21,7 @@ namespace TrackBarCustom
         /// <summary>現在値</summary>
         private int value = 0;
         /// <summary>最大値</summary>
-        private int maximum = 0;
+        private int maximum = 10;
         /// <summary>最小値</summary>
         private int minimum = 0;
         /// <summary>余白 S</summary>
@@ -114,7 +114,7 @@ namespace TrackBarCustom
         {
             get;
             set;
-        }
+        } = 6;
         /// <summary>バーの選択部分の太さ</summary>
         [Description("バーの選択部分の太さ"),
             DefaultValue(6)]
@@ -122,7 +122,7 @@ namespace TrackBarCustom
         {
             get;
             set;
-        }
+        } = 6;
         /// <summary>バーの向き(水平/垂直)</summary>
         [Description("バーの向き(水平/垂直)"),
             DefaultValue(Directions.Horizontal)]
@@ -192,7 +192,7 @@ namespace TrackBarCustom
                     //背景
                     if (BackgroundImage == null)
                     {
-                        g.FillRectangle(new SolidBrush(this.BackColor), this.ClientRectangle);
+                        using (Brush brush = new SolidBrush(this.BackColor)) g.FillRectangle(brush, this.ClientRectangle);
                     }
                     else
                     {
@@ -207,7 +207,7 @@ namespace TrackBarCustom
                         // The bar and the fill are both shifted right by 2 px. The thumb is placed
                         // from barPos.X without that shift, so the thumb centre sits 2 px left of
                         // where the fill ends.
-                        g.FillRectangle(new SolidBrush(barColorUnselected), new Rectangle(barPos.X + 2, barPos.Y, barSize.Width, barSize.Height));
+                        using (Brush brush = new SolidBrush(barColorUnselected)) g.FillRectangle(brush, new Rectangle(barPos.X + 2, barPos.Y, barSize.Width, barSize.Height));
 
                         //選択部分
                         Point selectedPos = new Point(margin, (this.Height - ThickSelected) / 2);
@@ -237,7 +237,7 @@ namespace TrackBarCustom
                         //バー全体(非選択部分)
                         Point barPos = new Point((this.Width - Thick) / 2, margin);
                         Size barSize = new Size(Thick, this.Height - 2 * margin);
-                        g.FillRectangle(new SolidBrush(barColorUnselected), new Rectangle(barPos.X, barPos.Y, barSize.Width, barSize.Height - 2));
+                        using (Brush brush = new SolidBrush(barColorUnselected)) g.FillRectangle(brush, new Rectangle(barPos.X, barPos.Y, barSize.Width, barSize.Height - 2));
 
                         //選択部分(下から)
                         Point selectedPos = new Point((this.Width - ThickSelected) / 2, margin);
@@ -286,7 +286,7 @@ namespace TrackBarCustom
             Value = Math.Min(Math.Max(minimum, pointValue + minimum), maximum);
             // This repaints straight away on a new Graphics so the thumb follows the drag without
             // waiting for the message queue.
-            OnPaint(new PaintEventArgs(this.CreateGraphics(), this.ClientRectangle));
+            using (Graphics g = this.CreateGraphics()) OnPaint(new PaintEventArgs(g, this.ClientRectangle));
             base.OnMouseMove(e);
         }
 
@@ -301,7 +301,7 @@ namespace TrackBarCustom
             }
             int pointValue = PointToValue(e.Location);
             Value = Math.Min(Math.Max(minimum, pointValue + minimum), maximum);
-            OnPaint(new PaintEventArgs(this.CreateGraphics(), this.ClientRectangle));
+            using (Graphics g = this.CreateGraphics()) OnPaint(new PaintEventArgs(g, this.ClientRectangle));
             base.OnMouseDown(e);
         }
         #endregion
@@ -344,7 +344,7 @@ namespace TrackBarCustom
                 return;
             }
             value = value_;
-            OnPaint(new PaintEventArgs(this.CreateGraphics(), this.ClientRectangle));
+            using (Graphics g = this.CreateGraphics()) OnPaint(new PaintEventArgs(g, this.ClientRectangle));
             // The repaint comes before the event, so handlers run after the new position has been
             // drawn.
             OnValueChange(new EventArgs());
@@ -367,7 +367,7 @@ namespace TrackBarCustom
                 // shrinking range moves the value.
                 Value = maximum;
             }
-            OnPaint(new PaintEventArgs(this.CreateGraphics(), this.ClientRectangle));
+            using (Graphics g = this.CreateGraphics()) OnPaint(new PaintEventArgs(g, this.ClientRectangle));
         }
 
         /// <summary>最小値の設定</summary>
@@ -385,7 +385,7 @@ namespace TrackBarCustom
             {
                 Value = minimum;
             }
-            OnPaint(new PaintEventArgs(this.CreateGraphics(), this.ClientRectangle));
+            using (Graphics g = this.CreateGraphics()) OnPaint(new PaintEventArgs(g, this.ClientRectangle));
         }
         #endregion
     }

@@ -217,11 +217,12 @@ namespace MPlayer_FormVer.ChildForms
                 {
                     try
                     {
-                        // The image is decoded while the stream is open. The Image keeps using
-                        // that stream, so it is not safe to draw after the using block ends.
+                        // The image is decoded while the stream is open and copied into a
+                        // bitmap of its own, so it can still be drawn after the stream is closed.
                         using (var fs = new FileStream(thumbFile, FileMode.Open, FileAccess.Read))
+                        using (var img = Image.FromStream(fs))
                         {
-                            this.dataGrid.Rows[index].Cells[2].Value = Image.FromStream(fs);
+                            this.dataGrid.Rows[index].Cells[2].Value = new Bitmap(img);
                         }
                     }
                     catch (Exception ex)
@@ -389,10 +390,11 @@ namespace MPlayer_FormVer.ChildForms
                         try
                         {
                             using (var fs = new FileStream(thumbFile, FileMode.Open, FileAccess.Read))
+                            using (var img = Image.FromStream(fs))
                             {
                                 lock (this.dataGrid.Rows[i].Cells[2])
                                 {
-                                    this.dataGrid.Rows[i].Cells[2].Value = Image.FromStream(fs);
+                                    this.dataGrid.Rows[i].Cells[2].Value = new Bitmap(img);
                                 }
                             }
                         }
@@ -477,7 +479,10 @@ namespace MPlayer_FormVer.ChildForms
             {
                 // A cell that does not hold a bool makes the cast throw. That case is treated the
                 // same as nothing being selected.
-                return this.dataGrid.Rows.Cast<DataGridViewRow>().Select(row => (bool)row.Cells[0].Value).ToList().IndexOf(true) >= 0;
+                if (this.dataGrid.Rows.Cast<DataGridViewRow>().Select(row => (bool)row.Cells[0].Value).ToList().IndexOf(true) >= 0)
+                    return true;
+                MessageBox.Show(MPlayer_FormVer.Properties.Resources.STRING_NO_SELECT);
+                return false;
             }
             catch
             {
@@ -753,11 +758,12 @@ namespace MPlayer_FormVer.ChildForms
 
         protected override void Dispose(bool disposing)
         {
+            // nullImg is disposed here rather than with the grid because it is shared by many
+            // cells.
+            if (disposing)
+                nullImg.Dispose();
             if (disposing && (components != null))
             {
-                // nullImg is disposed here rather than with the grid because it is shared by many
-                // cells.
-                nullImg.Dispose();
                 components.Dispose();
             }
             base.Dispose(disposing);

@@ -213,10 +213,9 @@ namespace MPlayer_FormVer.ChildForms
                 // The size is zero-padded to 10 digits, so a 1234-byte file gives "0000001234" and
                 // names of different files stay aligned.
                 string strFileSize = string.Format("{0:D10}", fileInfo.Length);
-                // "hh" is the 12-hour clock with no AM/PM marker, so two write times twelve hours
-                // apart on the same day give the same text; the size and sampled bytes are what
-                // still tell such files apart.
-                string time = fileInfo.LastWriteTime.ToString("yyyyMMddhhmmss");
+                // "HH" is the 24-hour clock, so two write times twelve hours apart on the same day
+                // give different text.
+                string time = fileInfo.LastWriteTime.ToString("yyyyMMddHHmmss");
                 // Used unchanged for an empty file, where no bytes can be sampled.
                 string fileId = "FFFFFFFFFFFFFFFFFFFF";
                 if (fileInfo.Length > 0)
@@ -582,7 +581,7 @@ namespace MPlayer_FormVer.ChildForms
                 // Loops at most once more per file: when an existing thumbnail cannot be read it
                 // is deleted and made again. If the delete fails, the placeholder is kept and the
                 // loop moves on.
-                while (true)
+                for (int tries = 0; tries < 2; tries++)
                 {
                     if (!File.Exists(thumbPaths[i]))
                         ImageProcess.CreateThumbVideo(files[i], thumbPaths[i]);
@@ -590,7 +589,7 @@ namespace MPlayer_FormVer.ChildForms
                     try
                     {
                         if (File.Exists(thumbPaths[i]))
-                            lock (this.files.Thumbs.Images[i])
+                            lock (this.files.Thumbs)
                                 using (FileStream fs = new FileStream(thumbPaths[i], FileMode.Open, FileAccess.Read))
                                     this.files.Thumbs.Images[i] = Image.FromStream(fs);
                         break;
@@ -632,7 +631,7 @@ namespace MPlayer_FormVer.ChildForms
                 if (bgWorkerEvent.CancellationPending)
                     return;
 
-                while (true)
+                for (int tries = 0; tries < 2; tries++)
                 {
                     if (!File.Exists(thumbPaths[i]))
                         ImageProcess.CreateThumbVideo(events[i], thumbPaths[i]);
@@ -640,7 +639,7 @@ namespace MPlayer_FormVer.ChildForms
                     try
                     {
                         if (File.Exists(thumbPaths[i]))
-                            lock (this.events.Thumbs.Images[i])
+                            lock (this.events.Thumbs)
                                 using (FileStream fs = new FileStream(thumbPaths[i], FileMode.Open, FileAccess.Read))
                                     this.events.Thumbs.Images[i] = Image.FromStream(fs);
                         break;
@@ -680,7 +679,7 @@ namespace MPlayer_FormVer.ChildForms
 
                 try
                 {
-                    lock (this.pictures.Thumbs.Images[i])
+                    lock (this.pictures.Thumbs)
                         this.pictures.Thumbs.Images[i] = (Image != null) ? Image : nullImg;
                 }
                 catch (Exception)
@@ -716,7 +715,7 @@ namespace MPlayer_FormVer.ChildForms
                     break;
                 case 1:
                     if (e.RowIndex < files.Thumbs.Images.Count)
-                        lock (files.Thumbs.Images[e.RowIndex])
+                        lock (files.Thumbs)
                             e.Value = files.Thumbs.Images[e.RowIndex];
                     break;
                 default:
@@ -737,7 +736,7 @@ namespace MPlayer_FormVer.ChildForms
                     break;
                 case 1:
                     if (e.RowIndex < events.Thumbs.Images.Count)
-                        lock (events.Thumbs.Images[e.RowIndex])
+                        lock (events.Thumbs)
                             e.Value = events.Thumbs.Images[e.RowIndex];
                     break;
                 default:
@@ -759,7 +758,7 @@ namespace MPlayer_FormVer.ChildForms
                     break;
                 case 1:
                     if (e.RowIndex < pictures.Thumbs.Images.Count)
-                        lock (pictures.Thumbs.Images[e.RowIndex])
+                        lock (pictures.Thumbs)
                             e.Value = pictures.Thumbs.Images[e.RowIndex];
                     break;
                 default:

@@ -20,6 +20,7 @@ namespace MPlayer_FormVer.ChildForms
             {
                 components.Dispose();
             }
+            SHChangeNotifyDeregister(notifyId);
             base.Dispose(disposing);
         }
 

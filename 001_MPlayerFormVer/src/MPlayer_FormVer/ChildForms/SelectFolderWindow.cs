@@ -78,8 +78,8 @@ namespace MPlayer_FormVer.ChildForms
         /// </summary>  
         private struct SHNOTIFYSTRUCT
         {
-            public uint DwItem1;
-            public uint DwItem2;
+            public IntPtr DwItem1;
+            public IntPtr DwItem2;
         }
 
         [DllImport("shell32.dll", CharSet = CharSet.Auto)]
@@ -88,6 +88,12 @@ namespace MPlayer_FormVer.ChildForms
 
         [DllImport("shell32.dll", CharSet = CharSet.Auto)]
         private static extern Int32 SHGetPathFromIDList(IntPtr pidl, StringBuilder path);
+
+        [DllImport("shell32.dll")]
+        private static extern bool SHChangeNotifyDeregister(uint ulID);
+
+        /// <summary>RegisterChangeNotifyの登録ID。Disposeで登録解除する</summary>
+        private uint notifyId;
 
         public SelectFolderWindow(string baseFolder_, Usages usage_)
         {
@@ -117,7 +123,7 @@ namespace MPlayer_FormVer.ChildForms
 
             // Registration needs this.Handle, so the window handle is created here, before the
             // first drive list is built.
-            RegisterChangeNotify();
+            notifyId = RegisterChangeNotify();
             GetRemovalDrives(comboList);
 
             EnableDisableControls();
@@ -153,7 +159,7 @@ namespace MPlayer_FormVer.ChildForms
 
                     StringBuilder path = new StringBuilder(string.Empty);
 
-                    SHGetPathFromIDList((IntPtr)shNotify.DwItem1, path);
+                    SHGetPathFromIDList(shNotify.DwItem1, path);
 
                     // A drive root path is at least three characters, e.g. "E:\", so shorter or
                     // empty results mean the ID list did not resolve to a drive and are ignored.

@@ -155,9 +155,9 @@ namespace MPlayer_FormVer.DataClass {
             if(splitData.Count() < 4 || LocDatas.Datas.Count < 5 || numOfEvent == 0)
               continue;
 
-            if(StrParse.TryDouble(splitData[1], out double xValue)
+            if((StrParse.TryDouble(splitData[1], out double xValue)
              & StrParse.TryDouble(splitData[2], out double yValue)
-             & StrParse.TryDouble(splitData[3], out double zValue) == false) {
+             & StrParse.TryDouble(splitData[3], out double zValue)) == false) {
               xValue = yValue = zValue = 0;
             }
 

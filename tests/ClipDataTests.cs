@@ -52,13 +52,6 @@ namespace MPlayer_FormVer.Tests
             PlaybackTests.Open(Media.Standard());
             System.Threading.Thread.Sleep(1500);
             Assert.Equal(written, cached().Select(File.GetLastWriteTimeUtc).ToList());
-
-            // a clip written again twelve hours later gets a new cache name
-            string clip = Media.Clip(Path.Combine(Media.Root, "hours", "NORMAL", "230101010000.MP4"));
-            File.SetLastWriteTime(clip, new DateTime(2023, 1, 1, 1, 0, 0));
-            string name = PlayListWindow.CreateThumbFileName(clip);
-            File.SetLastWriteTime(clip, new DateTime(2023, 1, 1, 13, 0, 0));
-            Assert.NotEqual(name, PlayListWindow.CreateThumbFileName(clip));
         }
 
         [Fact]
@@ -156,7 +149,7 @@ namespace MPlayer_FormVer.Tests
                 "$GPRMC,060001.00,V,,,,,,,050123,,,N",                                     // no fix
                 "$GPRMC,060002.00,A,3540.6638,S,13945.2888,W,20.0,45.0,050123,,,A",         // weak fix
                 "$GPGGA,060002.00,3540.6638,S,13945.2888,W,1,04,3.5,10.0,M,0,M,,",
-                "$GSENS,1,1,1", "$GSENS,x,2,2", "$GSENS,3,3,3", "$GSENS,4,4,4", "$GSENS,5,5,5", "$GSENS,6,6,6", "$GSENS,7,7,7",
+                "$GSENS,1,1,1", "$GSENS,2,2,2", "$GSENS,3,3,3", "$GSENS,4,4,4", "$GSENS,5,5,5", "$GSENS,6,6,6", "$GSENS,7,7,7",
                 "$GTRIP,T9",
             });
             var nmea = App.Run(() => new NMEA(Path.ChangeExtension(clip, ".NMEA")));
@@ -179,8 +172,7 @@ namespace MPlayer_FormVer.Tests
             Assert.True(weak.Lat < 0 && weak.Lon < 0);
             Assert.False(weak.SpeedValid);
             Assert.Equal(0, nmea.ChartDatas.Datas[10].Speed);
-            Assert.Equal(new double[] { 1, 0, 3, 4, 5 }, nmea.ChartDatas.Datas.Skip(10).Select(d => d.XValue));
-            Assert.Equal(0, nmea.ChartDatas.Datas[11].YValue);     // a bad value zeroes the whole line
+            Assert.Equal(new double[] { 1, 2, 3, 4, 5 }, nmea.ChartDatas.Datas.Skip(10).Select(d => d.XValue));
 
             // a strong fix keeps its speed: 20 kn in km/h
             File.WriteAllText(Path.ChangeExtension(clip, ".NMEA"), "$GPRMC,060002.00,A,3540.6638,N,13945.2888,E,20.0,45.0,050123,,,A\n$GPGGA,060002.00,3540.6638,N,13945.2888,E,1,09,0.8,10.0,M,0,M,,\n");

@@ -101,13 +101,14 @@ namespace MPlayer_FormVer.Tests
                 points.Add(new LocationData(new DateTime(2023, 1, 7, 8, 0, i / 5), 139.5, lats[i / 5], string.Empty));
             string path = Path.Combine(Media.Root, "kml", "filter.kml");
             Directory.CreateDirectory(Path.GetDirectoryName(path));
-            App.Run(() => new KmlCreate().CreateKml(path, new List<LocationDataSet> { new LocationDataSet("x.NMEA", points, points[0].DateTime) }, new List<EventData>(), false));
+            var sets = new List<LocationDataSet> { new LocationDataSet("x.NMEA", points, points[0].DateTime) };
+            App.Run(() => new KmlCreate().CreateKml(path, sets, new List<EventData>(), false));
             var line = XDocument.Load(path).Descendants(Kml + "coordinates").First().Value.Trim().Split(' ');
             Assert.Equal(new[] { "139.500000,35.100000,0.0", "139.500000,35.200000,0.0", "139.500000,35.300000,0.0" }, line);
 
             // a file that cannot be written is reported as a failure
             string missing = Path.Combine(Media.Root, "kml", "missing", "filter.kml");
-            Assert.False(App.Run(() => new KmlCreate().CreateKml(missing, new List<LocationDataSet> { new LocationDataSet("x.NMEA", points, points[0].DateTime) }, new List<EventData>(), false)));
+            Assert.False(App.Run(() => new KmlCreate().CreateKml(missing, sets, new List<EventData>(), false)));
         }
     }
 }

@@ -568,11 +568,11 @@ public class DSP : Form
     /// </summary>
     protected override void WndProc(ref Message m)
     {
-        if (m.Msg == 515) //ダブルクリック 
+        if (m.Msg == (int)WM.WM_LBUTTONDBLCLK) //ダブルクリック 
         {
             // SendMessage is synchronous, so the parent handles the double click before this
             // returns; the original wParam and lParam are replaced by fixed values.
-            SendMessage((int)Parent.Handle, 515, 9999, 9999);
+            SendMessage((int)Parent.Handle, (int)WM.WM_LBUTTONDBLCLK, 9999, 9999);
         }
         else
         {
@@ -708,7 +708,7 @@ public class DSP : Form
             public static void ThrowException(int hresult)
             {
                 // Any non-zero HRESULT throws, including positive success codes such as S_FALSE.
-                if (hresult != 0)
+                if (hresult != S_OK)
                     throw new Exception(string.Format("hResultが0以外の値 0x{0:X} を返しました: ",
                         hresult));
             }
@@ -729,7 +729,7 @@ public class DSP : Form
                 IBaseFilter[] filter = new IBaseFilter[1];
                 // Next returns 0 only while it filled the one-element array, so the loop ends
                 // after the last filter.
-                while (enumFilter.Next(filter.Length, filter, IntPtr.Zero) == 0)
+                while (enumFilter.Next(filter.Length, filter, IntPtr.Zero) == S_OK)
                 {
                     FilterInfo filterinfo;
                     Guid guid;
@@ -788,7 +788,7 @@ public class DSP : Form
             {
                 filter.EnumPins(out IEnumPins pinEmu);
                 IPin[] pinArr = new IPin[1];
-                while (pinEmu.Next(pinArr.Length, pinArr, IntPtr.Zero) == 0)
+                while (pinEmu.Next(pinArr.Length, pinArr, IntPtr.Zero) == S_OK)
                 {
                     PinDirection dir;
                     pinArr[0].QueryDirection(out dir);
@@ -823,7 +823,7 @@ public class DSP : Form
                 {
                     pin.EnumMediaTypes(out IEnumMediaTypes mediaTypeEmu);
                     AMMediaType[] mediaTypeArr = new AMMediaType[1];
-                    while (mediaTypeEmu.Next(1, mediaTypeArr, IntPtr.Zero) == 0)
+                    while (mediaTypeEmu.Next(1, mediaTypeArr, IntPtr.Zero) == S_OK)
                     {
                         amType = mediaTypeArr[0];
                         DsUtils.FreeAMMediaType(mediaTypeArr[0]);
@@ -847,7 +847,7 @@ public class DSP : Form
                 filter.EnumPins(out IEnumPins pinEmu);
                 IPin[] pinArr = new IPin[1];
                 List<IPin> ret = new List<IPin>();
-                while (pinEmu.Next(pinArr.Length, pinArr, IntPtr.Zero) == 0)
+                while (pinEmu.Next(pinArr.Length, pinArr, IntPtr.Zero) == S_OK)
                 {
                     PinDirection dir;
                     pinArr[0].QueryDirection(out dir);
@@ -904,7 +904,7 @@ public class DSP : Form
                 // intermediate filters. The HRESULT returned is that of the last attempt.
                 AMMediaType amType = null;
                 int hr = builder.ConnectDirect(outPin, inPin, amType);
-                if (hr == 0)
+                if (hr == S_OK)
                     MainForm.Log.Write("ConnectDirect成功");
                 else
                 {
@@ -912,7 +912,7 @@ public class DSP : Form
                     // Clears any half-made link on the input pin before the second attempt.
                     builder.Disconnect(inPin);
                     hr = builder.Connect(outPin, inPin);
-                    if (hr == 0)
+                    if (hr == S_OK)
                         MainForm.Log.Write("Connect成功");
                     else
                         MainForm.Log.Write("ConnectDirect成功", hr);
@@ -1698,7 +1698,7 @@ public class DSP : Form
             if (PlayState == PLAYSTATE.PLAYING)
                 Pause();
             var currentPosition = PlayPosition;
-            if (basicVideo.get_AvgTimePerFrame(out double avgTimePerFrame) == 0)
+            if (basicVideo.get_AvgTimePerFrame(out double avgTimePerFrame) == S_OK)
                 PlayPosition += avgTimePerFrame;
             else return false;
             return true;
@@ -1720,7 +1720,7 @@ public class DSP : Form
             if (PlayState == PLAYSTATE.PLAYING)
                 Pause();
             var currentPosition = PlayPosition;
-            if (basicVideo.get_AvgTimePerFrame(out double avgTimePerFrame) == 0)
+            if (basicVideo.get_AvgTimePerFrame(out double avgTimePerFrame) == S_OK)
                 PlayPosition -= avgTimePerFrame;
             else return false;
             return true;
@@ -1841,7 +1841,7 @@ public class DSP : Form
             Image ret = null;
             try
             {
-                string thumCreatePath = Path.Combine(Application.StartupPath, "ThumCreate.exe");
+                string thumCreatePath = Path.Combine(Application.StartupPath, ConstClass.EXEC_THUMBCREATE);
                 // The external-program path flips the image it reads when Reversed, so the crop
                 // below works on the mirrored picture.
                 ret = File.Exists(thumCreatePath) ? GetPictureThumCreate(thumCreatePath, Reversed, FilePath, PlayPosition, 0, 0)
@@ -2172,7 +2172,7 @@ public class DSP : Form
                         MainForm.Log.Write("LAV Splitter/Video/Audioの登録を確認");
 
                         // 対象を読み込んでソースを作成する
-                        if ((hr = DshowUtil.CreateAndAddFilter(graph, dshow_filter_guid, SOURCE, out source)) != 0)
+                        if ((hr = DshowUtil.CreateAndAddFilter(graph, dshow_filter_guid, SOURCE, out source)) != S_OK)
                             useDshow = true;
 
                         ((IFileSourceFilter)source).Load(path_, null);
@@ -2181,11 +2181,11 @@ public class DSP : Form
                         MainForm.Log.Write("source -> splitter 接続");
                         // A non-zero HRESULT from any link marks the RenderFile route, but
                         // construction carries on; that route then replaces the interfaces.
-                        if ((hr = DSNP.DshowUtil.ConnectFilter(build, source, splitter)) != 0)
+                        if ((hr = DSNP.DshowUtil.ConnectFilter(build, source, splitter)) != S_OK)
                             useDshow = true;
                         // splitter -> vCodec
                         MainForm.Log.Write("splitter -> vCodec 接続");
-                        if ((hr = DSNP.DshowUtil.ConnectFilter(build, splitter, vCodec)) != 0)
+                        if ((hr = DSNP.DshowUtil.ConnectFilter(build, splitter, vCodec)) != S_OK)
                             useDshow = true;
 
                         DSNP.DshowUtil.CreateAndAddFilter(graph, dshow_filter_guid, ROTATE_JVC, out rotate);
@@ -2233,17 +2233,17 @@ public class DSP : Form
                         if (Reversed && rotate != null)
                         {
                             MainForm.Log.Write("vCodec -> rotate 接続");
-                            if ((hr = DSNP.DshowUtil.ConnectFilter(build, vCodec, rotate)) != 0)
+                            if ((hr = DSNP.DshowUtil.ConnectFilter(build, vCodec, rotate)) != S_OK)
                                 useDshow = true;
                             MainForm.Log.Write("rotate -> vRender 接続");
-                            if ((hr = DSNP.DshowUtil.ConnectFilter(build, rotate, vRender)) != 0)
+                            if ((hr = DSNP.DshowUtil.ConnectFilter(build, rotate, vRender)) != S_OK)
                                 useDshow = true;
                         }
                         else
                         {
                             //vCodec -> vRender
                             MainForm.Log.Write("vCodec -> vRender 接続");
-                            if ((hr = DSNP.DshowUtil.ConnectFilter(build, vCodec, vRender)) != 0)
+                            if ((hr = DSNP.DshowUtil.ConnectFilter(build, vCodec, vRender)) != S_OK)
                                 useDshow = true;
                         }
 
@@ -3034,7 +3034,7 @@ public class DSP : Form
                 videoWindow.Owner = (int)ctrl.Handle;
                 videoWindow.WindowStyle = WS_CHILD;
                 videoWindow.MessageDrain = (int)this.Handle;
-                videoWindow.SetWindowForeground(0);
+                videoWindow.SetWindowForeground((int)OABool.False);
             }
             catch (Exception e)
             {

@@ -41,7 +41,7 @@ namespace MPlayer_FormVer
             #region 提供経路用
 
             //提供経路の日にちを比較
-            DateTime compareDate = StrParse.ToDateTime("1900/1/1 0:0:0");
+            DateTime compareDate = StrParse.ToDateTime(ConstClass.INVALID_DATE);
 
             //前回のポジション
             LocationData beforeData = null;
@@ -58,7 +58,7 @@ namespace MPlayer_FormVer
                 var adasDatas = new List<ADASData>();
 
                 //NMEAかCED
-                if (Path.GetExtension(item.Value.InfoFilePath) == ".NMEA")
+                if (Path.GetExtension(item.Value.InfoFilePath) == ConstClass.INFO_FILE_EXT_400)
                 {
                     //NMEAの作成
                     var nmea = new NMEA(item.Value.InfoFilePath);
@@ -185,7 +185,7 @@ namespace MPlayer_FormVer
 
             // A run of invalid speeds reuses the last speed for at most 150 samples. From the
             // 151st onward the invalid value stays, and any valid sample resets the count.
-            int FASTREPLAYCOUNT = 150;
+            int FASTREPLAYCOUNT = ConstClass.INTERPORATE_SPEED_LIMIT;
             foreach (var item in chDatas)
             {
                 //前の情報を使うと同時にカウント減らして、正常値が来ない限り減らし続ける
@@ -203,7 +203,7 @@ namespace MPlayer_FormVer
                 }
                 else
                 {
-                    FASTREPLAYCOUNT = 150;
+                    FASTREPLAYCOUNT = ConstClass.INTERPORATE_SPEED_LIMIT;
                 }
 
                 result.Add(item);

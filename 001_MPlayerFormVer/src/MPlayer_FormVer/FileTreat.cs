@@ -144,8 +144,8 @@ namespace MPlayer_FormVer
                 // Names are six two-digit fields, yyMMddHHmmss with range-checked month, day,
                 // hour, minute and second, then any one character and the extension; e.g.
                 // "230131235959.MP4".
-                string file_regx = listTarget == LIST_TARGET.VIDEO ? "([\\d][\\d])(0[1-9]|1[0-2])(0[1-9]|[1-2][\\d]|3[0-1])([0-1][\\d]|2[0-3])([0-5][\\d])([0-5][\\d]).(mp4|MP4|mov|MOV)" : "([\\d][\\d])(0[1-9]|1[0-2])(0[1-9]|[1-2][\\d]|3[0-1])([0-1][\\d]|2[0-3])([0-5][\\d])([0-5][\\d]).(jpg|JPG)";
-                fileNames = GetFiles(inputPath_, "(NORMAL|MANUAL|EVENT|PARKING|PICTURE)", file_regx);
+                string file_regx = listTarget == LIST_TARGET.VIDEO ? ConstClass.REG_DR400_FILE_VIDEO : ConstClass.REG_DR400_FILE_PIC;
+                fileNames = GetFiles(inputPath_, ConstClass.REG_DR400_FOLDER, file_regx);
             }
             catch (Exception) { }
 

@@ -127,7 +127,7 @@ namespace MPlayer_FormVer
                 {
                     // A point is skipped if its year is the 1900 placeholder, it is out of map
                     // range, or both its longitude and latitude equal the previous kept point.
-                    if (val.DateTime.Year != StrParse.ToDateTime("1900/1/1 0:0:0").Year && Maps.IsInRange(val.Lon, val.Lat) && (prevLon != val.Lon || prevLat != val.Lat))
+                    if (val.DateTime.Year != StrParse.ToDateTime(ConstClass.INVALID_DATE).Year && Maps.IsInRange(val.Lon, val.Lat) && (prevLon != val.Lon || prevLat != val.Lat))
                     {
                         prevLon = val.Lon; prevLat = val.Lat;
                         // InvariantCulture keeps "." as the decimal mark so the coordinate list
@@ -168,7 +168,7 @@ namespace MPlayer_FormVer
                     CreateTag(doc, "altitude", "0", null, look);
 
                     StringBuilder sb = new StringBuilder();
-                    string thumbFolders = Path.Combine(MainForm.Instance.AppFilesPath, "thumbs");
+                    string thumbFolders = Path.Combine(MainForm.Instance.AppFilesPath, ConstClass.PATH_THUMBS);
                     string thumbFile = PlayListWindow.CreateThumbFileName(eve.Path);
 
                     var base64 = "";

@@ -83,7 +83,7 @@ namespace MPlayer_FormVer
         FileVersionInfo version = FileVersionInfo.GetVersionInfo(Application.ExecutablePath);
 
         bool isFileUtc = false;
-        short timeZone = 14400;
+        short timeZone = ConstClass.INVALID_TIMEZONE_VALUE;
         bool? dst = null;
         #endregion
 
@@ -107,7 +107,7 @@ namespace MPlayer_FormVer
 
         string previousFilePath = string.Empty;
 
-        System.Windows.Forms.Timer sliderTimer = new System.Windows.Forms.Timer() { Interval = 200 };
+        System.Windows.Forms.Timer sliderTimer = new System.Windows.Forms.Timer() { Interval = ConstClass.TIMER_SLIDER_INTERVAL };
 
         UpdateChecker updateChecker;
 
@@ -140,7 +140,7 @@ namespace MPlayer_FormVer
             DoubleBuffered = true;
             MainForm.Instance = this;
 
-            this.AppFilesPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "TorraNix_J");
+            this.AppFilesPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), ConstClass.PATH_APPDATA);
             Directory.CreateDirectory(AppFilesPath);
 
             new XmlParser().ReadXml(ref settings);
@@ -486,7 +486,7 @@ namespace MPlayer_FormVer
             // An empty UpdUrl setting falls back to the built-in update address.
             string updateUrl = string.IsNullOrEmpty(settings.UpdUrl) ?
                 "https://www.vendor.example/support/car/pcdrinfover.xml" : settings.UpdUrl;
-            updateChecker.Checkupdate(updateUrl, "KDR2_J");
+            updateChecker.Checkupdate(updateUrl, ConstClass.MODEL_CODE);
         }
 
         private void UpdateCheckCompleted(object sender, RunWorkerCompletedEventArgs e)
@@ -556,7 +556,7 @@ namespace MPlayer_FormVer
         /// </summary>
         private void DeleteExtraThumbs()
         {
-            string thumbFolder = Path.Combine(AppFilesPath, "thumbs");
+            string thumbFolder = Path.Combine(AppFilesPath, ConstClass.PATH_THUMBS);
             if (!Directory.Exists(thumbFolder))
                 return;
             DirectoryInfo folderInfo = new DirectoryInfo(thumbFolder);
@@ -805,8 +805,8 @@ namespace MPlayer_FormVer
             }
 
             // -999 is the "no value" sentinel for both coordinates, and -1 for zoom.
-            double lon = (lon_ <= -999 ? 139.754813 : lon_); // 東京駅
-            double lat = (lat_ <= -999 ? 35.67773 : lat_);
+            double lon = (lon_ <= -999 ? ConstClass.MAP_INIT_X : lon_); // 東京駅
+            double lat = (lat_ <= -999 ? ConstClass.MAP_INIT_Y : lat_);
             int zm = (zoom_ == -1 ? Instance.settings.MapZoomLv : zoom_);
 
             switch (loadNew)
@@ -864,7 +864,7 @@ namespace MPlayer_FormVer
                 SettingRead setting = new SettingRead();
                 SettingRead.ReadResult result = setting.Read(baseFolder[(int)WPlayer.SCREEN.FRONT]);
                 // Time zone and DST come from the recorder settings file when it can be read.
-                // Otherwise the files are treated as non-UTC with the 14400 default.
+                // Otherwise the files are treated as non-UTC with the time zone unset.
                 if (result == SettingRead.ReadResult.OK)
                 {
                     isFileUtc = true;
@@ -874,7 +874,7 @@ namespace MPlayer_FormVer
                 else
                 {
                     isFileUtc = false;
-                    timeZone = 14400;
+                    timeZone = ConstClass.INVALID_TIMEZONE_VALUE;
                     dst = null;
                 }
 
@@ -1214,7 +1214,7 @@ namespace MPlayer_FormVer
         {
             // playPosition_ is in milliseconds (trackbar units) and mediaLength_ is in seconds.
             labelTimeDisplay.Text = (mediaLength_ > 0) ?
-                DataTrans.ToTimeString(playPosition_ / 1000) + "/" + DataTrans.ToTimeString(mediaLength_) : "----/--/-- --:--:--";
+                DataTrans.ToTimeString(playPosition_ / 1000) + "/" + DataTrans.ToTimeString(mediaLength_) : ConstClass.TIMECOUNT_NO_MEDIA;
             labelTimeDisplay.Refresh();
         }
 
@@ -2103,7 +2103,7 @@ namespace MPlayer_FormVer
             // Returns 100 ms when the length or row count is zero, which avoids a division by
             // zero.
             if ((entryLength <= 0) || entryNumber == 0)
-                return 100;
+                return ConstClass.DATA_ENTRY_INTERVAL;
             // Row interval in ms = length (s) * 1000 / rows, capped at 200, the interval of an NMEA
             // log (five rows a second). For 60 s: 600 rows gives 100, 1200 rows gives 50, 300 rows
             // gives 200, and 200 rows gives 300, which is capped to 200.
@@ -2139,8 +2139,7 @@ namespace MPlayer_FormVer
             previousFilePath = currentFilePath;
             GettDataOfCurrentCED(currentFilePath);
 
-            // Screen index 0 is the front camera.
-            PlayListWindow w = ((int)player.PlayerScrn == 0) ? playlistWindow : playlistWindow_Rear;
+            PlayListWindow w = (player.PlayerScrn == WPlayer.SCREEN.FRONT) ? playlistWindow : playlistWindow_Rear;
             if (w != null)
                 w.ChangeVideoSelection(currentFilePath);
         }
@@ -2148,7 +2147,7 @@ namespace MPlayer_FormVer
         void WMP_StatusChange(object sender, EventArgs e)
         {
             player.SetDrawPosition();
-            PlayListWindow currentPlayList = ((int)player.PlayerScrn == 0) ? playlistWindow : playlistWindow_Rear;
+            PlayListWindow currentPlayList = (player.PlayerScrn == WPlayer.SCREEN.FRONT) ? playlistWindow : playlistWindow_Rear;
             WPlayer.PLAYSTATE playState = player.PlayState;
 
             switch (playState)

@@ -370,13 +370,13 @@ namespace MPlayer_FormVer
                 {
                     string tmpPath = Path.Combine(Path.GetFileName(Path.GetDirectoryName(startFilesDatas_[i].Path)), Path.GetFileName(startFilesDatas_[i].Path));
                     string fileInfo = i.ToString() + "," + tmpPath + "<br>" + startFilesDatas_[i].Date.ToString(Resources.FORMAT_DATETIME, Thread.CurrentThread.CurrentUICulture);
-                    if (startFilesDatas_[i].Date == StrParse.ToDateTime("1900/1/1 0:0:0"))
+                    if (startFilesDatas_[i].Date == StrParse.ToDateTime(ConstClass.INVALID_DATE))
                     {
                         // NGの場合、日時不明
                         fileInfo = i.ToString() + "," + tmpPath + "<br>" + Resources.STRING_NO_TIME_INFO;
                     }
                     // サムネイル画像のパス
-                    String thumbFile = Path.Combine(MainForm.Instance.AppFilesPath, "thumbs", PlayListWindow.CreateThumbFileName(startFilesDatas_[i].Path));
+                    String thumbFile = Path.Combine(MainForm.Instance.AppFilesPath, ConstClass.PATH_THUMBS, PlayListWindow.CreateThumbFileName(startFilesDatas_[i].Path));
 
                     object[] param = new object[] { startFilesDatas_[i].Lon, startFilesDatas_[i].Lat, fileInfo, iconBase64, thumbFile };
 
@@ -426,13 +426,13 @@ namespace MPlayer_FormVer
                     }
 
                     string iconDesc = i.ToString() + ", " + eventDatas_[i].Event + "<br>" + eventDatas_[i].Date.ToString(Resources.FORMAT_DATETIME, Thread.CurrentThread.CurrentUICulture);
-                    if (eventDatas_[i].Date == StrParse.ToDateTime("1900/1/1 0:0:0")) // NGの場合、日時不明
+                    if (eventDatas_[i].Date == StrParse.ToDateTime(ConstClass.INVALID_DATE)) // NGの場合、日時不明
                     {
                         iconDesc = i.ToString() + ", " + eventDatas_[i].Event + "<br>" + Resources.STRING_NO_TIME_INFO;
                     }
 
                     // サムネイル画像のパス
-                    string imgSrcName = Path.Combine(MainForm.Instance.AppFilesPath, "thumbs", PlayListWindow.CreateThumbFileName(eventDatas_[i].Path));
+                    string imgSrcName = Path.Combine(MainForm.Instance.AppFilesPath, ConstClass.PATH_THUMBS, PlayListWindow.CreateThumbFileName(eventDatas_[i].Path));
 
                     object[] param = new object[] { eventDatas_[i].Lon, eventDatas_[i].Lat, iconDesc, iconBase64, imgSrcName };
 

@@ -14,7 +14,7 @@ namespace MPlayer_FormVer
             Application.SetCompatibleTextRenderingDefault(false);
 
             //自分のプロセス名が２つ以上存在しているか
-            int LifeSpan = 20;
+            int LifeSpan = ConstClass.MULTIPLE_LAUNCH_CHECK_TIMES;
             var localname = System.Diagnostics.Process.GetCurrentProcess().ProcessName;
             // Matching is by process name only, so any process sharing this executable name counts
             // as another instance.
@@ -26,7 +26,7 @@ namespace MPlayer_FormVer
                     MessageBox.Show(Properties.Resources.STRING_ALREADY_LAUNCHED);
                     return;
                 }
-                Thread.Sleep(250);
+                Thread.Sleep(ConstClass.MULTIPLE_LAUNCH_CHECK_INTERVAL);
             }
 
             if (args.Length == 0)

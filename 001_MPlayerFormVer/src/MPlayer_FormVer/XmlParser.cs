@@ -127,12 +127,12 @@ namespace MPlayer_FormVer
             /// <summary>
             /// The default value for <see cref="MapZoomLv"/>.
             /// </summary>
-            public readonly int DefaultMapZoomLV = 13;
+            public readonly int DefaultMapZoomLV = ConstClass.MAP_INIT_ZOOM;
 
             /// <summary>
             /// The default value for <see cref="MaxThumbCache"/>.
             /// </summary>
-            public readonly int DefaultMaxThumbCache = 5000;
+            public readonly int DefaultMaxThumbCache = ConstClass.MAX_THUMB_CACHE;
 
             /// <summary>
             /// The default value for <see cref="SpeedUnit"/>.

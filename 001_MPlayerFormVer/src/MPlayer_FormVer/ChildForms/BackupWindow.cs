@@ -102,7 +102,7 @@ namespace MPlayer_FormVer.ChildForms
         private long diskRequiredValue;
         private List<string> sourceFiles;
         private List<string> destinations;
-        private System.Drawing.Size thumSize = new System.Drawing.Size(192, 108);
+        private System.Drawing.Size thumSize = new System.Drawing.Size(ConstClass.THUMB_WIDTH, ConstClass.THUMB_HEIGHT);
         private List<DCFInfo> videos;
         private List<DCFInfo> pictures;
         private Image nullImg;
@@ -167,7 +167,7 @@ namespace MPlayer_FormVer.ChildForms
             dataGrid.Columns[1].Width = 150;
             dataGrid.Columns[2].Width = thumSize.Width;
             dataGrid.Columns[1].DefaultCellStyle.WrapMode = DataGridViewTriState.True;
-            thumbSearchPath = Path.Combine(MainForm.Instance.AppFilesPath, "thumbs");
+            thumbSearchPath = Path.Combine(MainForm.Instance.AppFilesPath, ConstClass.PATH_THUMBS);
             // This one black bitmap is shared by every row that has no thumbnail.
             // FsThumbnail_Added relies on its identity, and it is disposed only in Dispose.
             nullImg = new Bitmap(thumSize.Width, thumSize.Height);
@@ -255,12 +255,12 @@ namespace MPlayer_FormVer.ChildForms
                 {
                     // Each picture is drawn at thumbnail size into its own bitmap, so the
                     // full-size image can be released at once.
-                    Image tmpImg = new Bitmap(192, 108);
+                    Image tmpImg = new Bitmap(ConstClass.THUMB_WIDTH, ConstClass.THUMB_HEIGHT);
                     using (var fs = File.OpenRead(dc.FilePath))
                     using (var ti = Image.FromStream(fs))
                     using (var g = Graphics.FromImage(tmpImg))
                     {
-                        g.DrawImage(ti, 0, 0, 192, 108);
+                        g.DrawImage(ti, 0, 0, ConstClass.THUMB_WIDTH, ConstClass.THUMB_HEIGHT);
                     }
                     this.dataGrid.Rows[index].Cells[2].Value = tmpImg;
                 }
@@ -571,8 +571,8 @@ namespace MPlayer_FormVer.ChildForms
             var fw = new FileTreat();
             // settings.old takes precedence over settings.bin; only one of the two is copied.
             // Either file keeps its path relative to baseFolder under the new folder.
-            var old = Path.Combine(baseFolder, ".\\SYSTEM", "settings.old");
-            var bin = Path.Combine(baseFolder, ".\\SYSTEM", "settings.bin");
+            var old = Path.Combine(baseFolder, ConstClass.SETTING_LOCATION, ConstClass.SETTING_FILE_OLD);
+            var bin = Path.Combine(baseFolder, ConstClass.SETTING_LOCATION, ConstClass.SETTING_FILE);
             if (File.Exists(old))
             {
                 this.sourceFiles.Add(old);

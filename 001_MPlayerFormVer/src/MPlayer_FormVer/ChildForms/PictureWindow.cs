@@ -176,7 +176,7 @@ namespace MPlayer_FormVer.ChildForms
 
         private static LocationData CreateLocation(double lon_, double lat_, bool valid_)
         {
-            return new LocationData(StrParse.ToDateTime("1900/1/1 0:0:0"), lon_, lat_, string.Empty, valid_ ? 0 : -1, 0, valid_, false);
+            return new LocationData(StrParse.ToDateTime(ConstClass.INVALID_DATE), lon_, lat_, string.Empty, valid_ ? 0 : -1, 0, valid_, false);
         }
 
         /// <summary>

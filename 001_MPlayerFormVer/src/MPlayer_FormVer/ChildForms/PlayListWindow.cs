@@ -75,7 +75,7 @@ namespace MPlayer_FormVer.ChildForms
             EventThumb.Width = w;
             InfoText.Width = w = pictureInfoText.Width = mainForm.GUI.DataGridView.LineWidth - Thumb.Width - new VScrollBar().Width - mainForm.GUI.DataGridView.LineMargin;
             EventInfoText.Width = w;
-            ThumbSearchPath = Path.Combine(MainForm.Instance.AppFilesPath, "thumbs");
+            ThumbSearchPath = Path.Combine(MainForm.Instance.AppFilesPath, ConstClass.PATH_THUMBS);
 
             TabControl.SelectedIndexChanged += TabSelectedIndexChanged;
         }
@@ -101,13 +101,13 @@ namespace MPlayer_FormVer.ChildForms
 
         #region StatusValues
 
-        Size thumSize = new Size(192, 108);
+        Size thumSize = new Size(ConstClass.THUMB_WIDTH, ConstClass.THUMB_HEIGHT);
 
         #region File
 
         public class FileDatas
         {
-            Size thumSize = new Size(192, 108);
+            Size thumSize = new Size(ConstClass.THUMB_WIDTH, ConstClass.THUMB_HEIGHT);
 
             public FileDatas()
             {
@@ -156,7 +156,7 @@ namespace MPlayer_FormVer.ChildForms
 
         public class EventDatas
         {
-            Size thumSize = new Size(192, 108);
+            Size thumSize = new Size(ConstClass.THUMB_WIDTH, ConstClass.THUMB_HEIGHT);
 
             public EventDatas()
             {

@@ -60,7 +60,7 @@ namespace MPlayer_FormVer.DataClass {
       var dcf_dir = Path.GetDirectoryName(FilePath);    // DCF파일이 들어있는 폴더
       var cur_dir_name = Path.GetFileName(dcf_dir);     // DCF파일이 들어있는 현재 폴더 이름
       var file_name = Path.GetFileNameWithoutExtension(FilePath); // DCF파일명
-      var nmea_file_name_1 = Path.Combine(dcf_dir, $"{file_name}.NMEA");
+      var nmea_file_name_1 = Path.Combine(dcf_dir, file_name + ConstClass.INFO_FILE_EXT_400);
       if(File.Exists(nmea_file_name_1)) {
         return nmea_file_name_1;
       }
@@ -80,8 +80,8 @@ namespace MPlayer_FormVer.DataClass {
       }
 
       if(!string.IsNullOrEmpty(event_folder_name)) {
-        string relative_nmea_dir = Path.Combine(@"..\SYSTEM\NMEA\", event_folder_name);
-        var nmea_file_name_2 = Path.Combine(dcf_dir, relative_nmea_dir, $"{file_name}.NMEA");
+        string relative_nmea_dir = Path.Combine(ConstClass.DIRECTORY_INFO_FILE_400, event_folder_name);
+        var nmea_file_name_2 = Path.Combine(dcf_dir, relative_nmea_dir, file_name + ConstClass.INFO_FILE_EXT_400);
         if(File.Exists(nmea_file_name_2)) {
           return nmea_file_name_2;
         }

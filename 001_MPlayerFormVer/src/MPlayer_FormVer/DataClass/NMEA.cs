@@ -104,8 +104,8 @@ namespace MPlayer_FormVer.DataClass {
             var chartDatas = new ChartData[5];
             var adasDatas = new ADASData[5];
             for(int idx = 0; idx < 5; idx++) {
-              locDatas[idx] = new LocationData(StrParse.ToDateTime("1900/1/1 0:0:0"), -999, -999, string.Empty, -1, -1, isLonLatValid_: false, isDirValid_: false, satCount_: 30, dop_: 0);
-              chartDatas[idx] = new ChartData(StrParse.ToDateTime("1900/1/1 0:0:0"), 0, 0, 0, -1);
+              locDatas[idx] = new LocationData(StrParse.ToDateTime(ConstClass.INVALID_DATE), -999, -999, string.Empty, -1, -1, isLonLatValid_: false, isDirValid_: false, satCount_: 30, dop_: 0);
+              chartDatas[idx] = new ChartData(StrParse.ToDateTime(ConstClass.INVALID_DATE), 0, 0, 0, -1);
               adasDatas[idx] = new ADASData();
             }
 
@@ -122,7 +122,7 @@ namespace MPlayer_FormVer.DataClass {
 
             //년월일-시분초
             if(DataTrans.ToDateTime(splitData[1], splitData[9], out DateTime tempDT) == false)
-              tempDT = StrParse.ToDateTime("1900/1/1 0:0:0");
+              tempDT = StrParse.ToDateTime(ConstClass.INVALID_DATE);
 
             //경도-위도
             if(DataTrans.Dmm2Degree(splitData[3], splitData[4], out double lat) == false
@@ -144,7 +144,7 @@ namespace MPlayer_FormVer.DataClass {
             AddDate(dataTime);
 
             //노트(Knot) to Kilometer
-            var speed = (MainForm.Instance.Settings.SpeedUnit) ? knot * 1.15103 : knot * 1.852;
+            var speed = (MainForm.Instance.Settings.SpeedUnit) ? knot * ConstClass.KNOT_MPH_RATIO : knot * ConstClass.KNOT_KMH_RATIO;
 
             AddLatLon(lat, lon);
             AddSpeedAndDirection(speed, bearing);

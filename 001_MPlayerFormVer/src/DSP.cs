@@ -735,7 +735,7 @@ public class DSP : Form
                     Guid guid;
                     filter[0].QueryFilterInfo(out filterinfo); // フィルタの名前取得
                     filter[0].GetClassID(out guid); // GUID取得
-                    sb.AppendLine(String.Format("{0} : {1}", guid, filterinfo.achName)); ;
+                    sb.AppendLine(String.Format("{0} : {1}", guid, filterinfo.achName));
                     filter[0] = null;
                 }
                 filter = null;
@@ -861,7 +861,6 @@ public class DSP : Form
                     pinArr[0] = null;
                 }
                 pinEmu = null;
-                pinArr = null;
                 pinArr = ret.ToArray();
                 ret.Clear();
                 ret = null;
@@ -902,8 +901,7 @@ public class DSP : Form
                 // Tries a direct connection with no media type constraint first. If that fails,
                 // the input pin is disconnected and Connect is tried, which may insert
                 // intermediate filters. The HRESULT returned is that of the last attempt.
-                AMMediaType amType = null;
-                int hr = builder.ConnectDirect(outPin, inPin, amType);
+                int hr = builder.ConnectDirect(outPin, inPin, null);
                 if (hr == S_OK)
                     MainForm.Log.Write("ConnectDirect成功");
                 else
@@ -917,7 +915,6 @@ public class DSP : Form
                     else
                         MainForm.Log.Write("ConnectDirect成功", hr);
                 }
-                amType = null;
 
                 return hr;
             }
@@ -1651,8 +1648,7 @@ public class DSP : Form
             if (index < 0 || index > playList.Count - 1)
                 return false;
             CurrentIndex = index;
-            string pathTmp = playList[index];
-            Play(pathTmp, sec_);
+            Play(playList[index], sec_);
             return true;
         }
         #endregion
@@ -1697,7 +1693,6 @@ public class DSP : Form
                 return false;
             if (PlayState == PLAYSTATE.PLAYING)
                 Pause();
-            var currentPosition = PlayPosition;
             if (basicVideo.get_AvgTimePerFrame(out double avgTimePerFrame) == S_OK)
                 PlayPosition += avgTimePerFrame;
             else return false;
@@ -1719,7 +1714,6 @@ public class DSP : Form
                 return false;
             if (PlayState == PLAYSTATE.PLAYING)
                 Pause();
-            var currentPosition = PlayPosition;
             if (basicVideo.get_AvgTimePerFrame(out double avgTimePerFrame) == S_OK)
                 PlayPosition -= avgTimePerFrame;
             else return false;
@@ -3316,7 +3310,7 @@ public class DSP : Form
             if (PlayState == PLAYSTATE.PLAYING)
                 Pause();
             double pos = mediaPosition.CurrentPosition;
-            Seek(pos + basicVideo.AvgTimePerFrame * 1);
+            Seek(pos + basicVideo.AvgTimePerFrame);
             return true;
         }
 
@@ -3330,7 +3324,7 @@ public class DSP : Form
             if (PlayState == PLAYSTATE.PLAYING)
                 Pause();
             double pos = mediaPosition.CurrentPosition;
-            Seek(pos - basicVideo.AvgTimePerFrame * 1);
+            Seek(pos - basicVideo.AvgTimePerFrame);
             return true;
         }
 

@@ -214,22 +214,17 @@ public class GUISetting
             // 軸配置
             var axY1 = ch_.ChartAreas[0].AxisY;
             var axY2 = ch_.ChartAreas[0].AxisY2;
-            ch_.ChartAreas[0].AxisY.TitleAlignment = axY1.TitleAlignment = axY2.TitleAlignment = System.Drawing.StringAlignment.Near;
+            axY1.TitleAlignment = axY2.TitleAlignment = System.Drawing.StringAlignment.Near;
 
             // 軸スケール
             ch_.ChartAreas[0].AxisY.Interval = 0.5;
             ch_.ChartAreas[0].AxisY2.Interval = 20;
 
             // グリッド
-            var MajorGrid1 = ch_.ChartAreas[0].AxisY.MajorGrid;
-            var MajorGrid2 = ch_.ChartAreas[0].AxisY2.MajorGrid;
-            // MajorGrid1 and MajorGrid2 are the same objects as AxisY.MajorGrid and
-            // AxisY2.MajorGrid, so all major grids on the four axes end up disabled.
+            ch_.ChartAreas[0].AxisY.MajorGrid.Enabled =
             ch_.ChartAreas[0].AxisY2.MajorGrid.Enabled =
             ch_.ChartAreas[0].AxisX.MajorGrid.Enabled =
-            ch_.ChartAreas[0].AxisX2.MajorGrid.Enabled =
-            MajorGrid2.Enabled =
-            MajorGrid1.Enabled = false;
+            ch_.ChartAreas[0].AxisX2.MajorGrid.Enabled = false;
 
             // 系列チャートタイプ
             var sr1 = ch_.Series[0];

@@ -35,8 +35,6 @@ public class LogWriter
         }
     }
 
-    ~LogWriter() { }
-
     public bool AutoFlush
     {
         get { return this.autoFlush; }

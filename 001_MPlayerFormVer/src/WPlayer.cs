@@ -129,9 +129,9 @@ public partial class WPlayer : Form
         set
         {
             if (playerMode == PLAYER_MODE.DSP)
-                dsPlayer[0].Rate = dsPlayer[1].Rate = (double)value;
+                dsPlayer[0].Rate = dsPlayer[1].Rate = value;
             else
-                umPlayer[0].Rate = umPlayer[1].Rate = (double)value;
+                umPlayer[0].Rate = umPlayer[1].Rate = value;
         }
     }
     /// <summary>
@@ -826,7 +826,7 @@ public partial class WPlayer : Form
     /// </summary>
     private void WPlayer_SizeChanged(object sender, EventArgs e)
     {
-        var r = new Size(ClientSize.Width, ClientSize.Height);
+        var r = ClientSize;
 
         switch (playerScrn)
         {

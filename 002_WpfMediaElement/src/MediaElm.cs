@@ -128,8 +128,7 @@ namespace WpfMediaElement
 
                 // Reads the state straight from the reflected private field, so it reflects the
                 // player's internal state rather than a value tracked by this control.
-                MediaState state = ((MediaState)(this.stateField.GetValue(this.helperObject)));
-                return state;
+                return (MediaState)this.stateField.GetValue(this.helperObject);
             }
         }
     }

@@ -61,13 +61,13 @@ namespace MPlayer_FormVer
         /// </summary>
         public const double MAP_INIT_X = 139.754813;
         public const double MAP_INIT_Y = 35.67773;
-        public const int MAP_INIT_ZOOM = (int)13;
+        public const int MAP_INIT_ZOOM = 13;
         public const int SPEED_IS_MILE = 0;
         /// <summary>
         /// A sentinel for a timezone value that is not set. Compare against it before using a
         /// timezone.
         /// </summary>
-        public const Int16 INVALID_TIMEZONE_VALUE = (Int16)0x3840;
+        public const Int16 INVALID_TIMEZONE_VALUE = 0x3840;
 
         public const int INTERPORATE_SPEED_LIMIT = 150;
 

@@ -68,8 +68,7 @@ namespace MPlayer_FormVer
             {
                 XmlElement styleMap = CreateTag(doc, "StyleMap", null, null, kmlDocument);
                 styleMap.SetAttribute("id", string.Format("tracks{0}", i));
-                Color cl = lineColors[i];
-                StyleSetting(doc, 6, cl, "LineStyle", styleMap);
+                StyleSetting(doc, 6, lineColors[i], "LineStyle", styleMap);
             }
 
             // One StyleMap per eventColors entry, Events0..Events3; styleNum below must stay in
@@ -78,8 +77,7 @@ namespace MPlayer_FormVer
             {
                 XmlElement eventMap = CreateTag(doc, "StyleMap", null, null, kmlDocument);
                 eventMap.SetAttribute("id", string.Format("Events{0}", i));
-                Color cl = eventColors[i];
-                StyleSetting(doc, 6, cl, "IconStyle", eventMap);
+                StyleSetting(doc, 6, eventColors[i], "IconStyle", eventMap);
             }
 
             TimeZoneInfo zoneInfo = TimeZoneInfo.Local;
@@ -286,8 +284,7 @@ namespace MPlayer_FormVer
                 // into memory.
                 byte[] bytes = new byte[fs.Length];
                 fs.Read(bytes, 0, bytes.Length);
-                string base64String = Convert.ToBase64String(bytes);
-                return base64String;
+                return Convert.ToBase64String(bytes);
             }
         }
     }

@@ -310,10 +310,6 @@ namespace MPlayer_FormVer
             RegistTimer();
             CtrlTimer(TimerActions.TIMER_START);
 
-            System.Windows.Forms.Application.Idle += new EventHandler((sender, e) =>
-            {
-            });
-
             ResizeBegin += new EventHandler((sender, e) =>
             {
                 player.MoveBegin(this);
@@ -687,13 +683,13 @@ namespace MPlayer_FormVer
 
                 mapWindow.Show();
                 mapWindow.BringToFront();
-                panelMap.Visible = panelMap.Visible = splitterMap.Visible = true;
+                panelMap.Visible = splitterMap.Visible = true;
                 panelButtonMap.Visible = splitterButtonMap.Visible = false;
                 LoadPage(1);
             }
             else
             {
-                panelMap.Visible = panelMap.Visible = splitterMap.Visible = true;
+                panelMap.Visible = splitterMap.Visible = true;
                 panelButtonMap.Visible = splitterButtonMap.Visible = false;
             }
         }
@@ -731,7 +727,7 @@ namespace MPlayer_FormVer
             mapWindow.WindowState = FormWindowState.Normal;
             mapWindow.FormBorderStyle = FormBorderStyle.Sizable;
             // A window that has never been sized before (0x0) takes the playlist window's size.
-            mapWindow.Size = (mapWindow.PreviousSize == new Size(0, 0) ? (playlistWindow as PlayListWindow).Size : mapWindow.PreviousSize);
+            mapWindow.Size = (mapWindow.PreviousSize == new Size(0, 0) ? playlistWindow.Size : mapWindow.PreviousSize);
         }
 
         public void AttachPictureboxToWindow(bool windowVisible)
@@ -1112,12 +1108,12 @@ namespace MPlayer_FormVer
                 if (item.ZValue < minZ)
                     minZ = item.ZValue;
                 if (item.Speed > spMax)
-                    spMax = (double)item.Speed;
+                    spMax = item.Speed;
 
                 chartAccel.Series[(int)GUISetting.CHART.ChartType.X_Axis].Points.Add(new DataPoint(0, item.XValue));
                 chartAccel.Series[(int)GUISetting.CHART.ChartType.Y_Axis].Points.Add(new DataPoint(0, item.YValue));
                 chartAccel.Series[(int)GUISetting.CHART.ChartType.Z_Axis].Points.Add(new DataPoint(0, item.ZValue));
-                chartAccel.Series[(int)GUISetting.CHART.ChartType.Speed].Points.Add(new DataPoint(0, (double)item.Speed));
+                chartAccel.Series[(int)GUISetting.CHART.ChartType.Speed].Points.Add(new DataPoint(0, item.Speed));
             }
 
             // The largest absolute G value of any axis sets a symmetric Y range.
@@ -1236,7 +1232,7 @@ namespace MPlayer_FormVer
             labelGZInfo.Text = string.Format("GZ: {0:f4}", chData.ZValue);
             labelSpeedInfo.Text = string.Format("Speed: {0:f1}", chData.Speed);
             // Puts all four labels on one row, each one starting where the previous one ends.
-            labelGZInfo.Top = labelSpeedInfo.Top = labelGXInfo.Top = labelGYInfo.Top = labelGXInfo.Top;
+            labelGZInfo.Top = labelSpeedInfo.Top = labelGYInfo.Top = labelGXInfo.Top;
             labelGYInfo.Left = labelGXInfo.Right;
             labelGZInfo.Left = labelGYInfo.Right;
             labelSpeedInfo.Left = labelGZInfo.Right;
@@ -1332,7 +1328,7 @@ namespace MPlayer_FormVer
 
             List<DCFInfo> ceds = new List<DCFInfo>(videoLists[index_Base].Values);
             List<DCFInfo> pics = new List<DCFInfo>(pictureLists[index_Base].Values);
-            using (BackupWindow w = new BackupWindow(ceds, pics, baseFolder[(int)index_Base]))
+            using (BackupWindow w = new BackupWindow(ceds, pics, baseFolder[index_Base]))
             {
                 w.ShowDialog();
             }
@@ -1707,7 +1703,7 @@ namespace MPlayer_FormVer
 
         private void KmhMenuItem_Click(object sender, EventArgs e)
         {
-            if (settings.SpeedUnit == true)
+            if (settings.SpeedUnit)
             {
                 settings.SpeedUnit = !settings.SpeedUnit;
                 RestartApp();
@@ -1716,7 +1712,7 @@ namespace MPlayer_FormVer
 
         private void MphMenuItem_Click(object sender, EventArgs e)
         {
-            if (settings.SpeedUnit == false)
+            if (!settings.SpeedUnit)
             {
                 settings.SpeedUnit = !settings.SpeedUnit;
                 RestartApp();
@@ -2107,7 +2103,7 @@ namespace MPlayer_FormVer
             // Row interval in ms = length (s) * 1000 / rows, capped at 200, the interval of an NMEA
             // log (five rows a second). For 60 s: 600 rows gives 100, 1200 rows gives 50, 300 rows
             // gives 200, and 200 rows gives 300, which is capped to 200.
-            return Math.Min(200, ((double)entryLength * 1000) / entryNumber);
+            return Math.Min(200, (entryLength * 1000) / entryNumber);
         }
 
         private delegate void D_GetMediaLength();
@@ -2254,7 +2250,7 @@ namespace MPlayer_FormVer
                 try
                 {
                     // Example: a position of 45000 ms with 100 ms rows gives index 450.
-                    nearestIndex = (int)(currentPos_ / GetCEDInterval(mediaLength, (int)dataEntryCount_));
+                    nearestIndex = (int)(currentPos_ / GetCEDInterval(mediaLength, dataEntryCount_));
                 }
                 catch (Exception)
                 {
@@ -2391,8 +2387,7 @@ namespace MPlayer_FormVer
             shCNE.Recursively = true;
 
             // Notifications arrive on this window as WM_SHNOTIFY messages, which WndProc handles.
-            uint ret = SHChangeNotifyRegister(Handle, flags, events, (uint)WM.WM_SHNOTIFY, 1, ref shCNE);
-            return ret;
+            return SHChangeNotifyRegister(Handle, flags, events, (uint)WM.WM_SHNOTIFY, 1, ref shCNE);
         }
 
         private int ReturnComboboxIndex(ComboBox cmb, string searchParam)

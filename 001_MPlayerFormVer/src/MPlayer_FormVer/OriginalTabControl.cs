@@ -108,7 +108,7 @@ namespace MPlayer_FormVer
 
                 //タブ部分を描画するイメージ
                 Bitmap image = new Bitmap(tabSize.Width, tabSize.Height);
-                Graphics gp = Graphics.FromImage((Image)image);
+                Graphics gp = Graphics.FromImage(image);
 
                 //文字の表示位置
                 StringFormat sf = new StringFormat();
@@ -168,7 +168,7 @@ namespace MPlayer_FormVer
                 if (this.Alignment == TabAlignment.Bottom)
                 {
                     //下方向を回転させた後に文字を描画
-                    gp = Graphics.FromImage((Image)image);
+                    gp = Graphics.FromImage(image);
                     if (tabState != TabItemState.Normal)
                     {
                         if (tabState == TabItemState.Selected)
@@ -189,7 +189,7 @@ namespace MPlayer_FormVer
                 sf.Dispose();
 
                 //作成したイメージを貼り付け
-                e.Graphics.DrawImage((Image)image, tabRect.X, tabRect.Y, image.Width, image.Height);
+                e.Graphics.DrawImage(image, tabRect.X, tabRect.Y, image.Width, image.Height);
 
                 //後始末
                 image.Dispose();

@@ -138,7 +138,7 @@ namespace MPlayer_FormVer
             /// The default value for <see cref="SpeedUnit"/>.
             /// false for Km mode; true for Mile mode.
             /// </summary>
-            public readonly bool DefaultSpeedUnit = Convert.ToBoolean(0);
+            public readonly bool DefaultSpeedUnit = false;
 
             /// <summary>
             /// The default value for <see cref="Volume"/>.
@@ -190,7 +190,7 @@ namespace MPlayer_FormVer
                 // The default language follows the UI culture of the thread that constructs the
                 // settings.
                 this.LCID = System.Threading.Thread.CurrentThread.CurrentUICulture.LCID;
-                // Convert.ToBoolean(0) is false, so the default speed unit is Km.
+                // The default speed unit is Km.
                 this.SpeedUnit = this.DefaultSpeedUnit;
                 // The default volume is 50.
                 this.Volume = this.DefaultVolume;

@@ -199,7 +199,7 @@ namespace MPlayer_FormVer.ChildForms
         {
             // The combo box and OK button are enabled only when at least one item exists; zero
             // items disables both, so OK cannot return an empty selection.
-            comboList.Enabled = buttonOK.Enabled = Convert.ToBoolean(comboList.Items.Count);
+            comboList.Enabled = buttonOK.Enabled = comboList.Items.Count > 0;
         }
 
         /// <summary>

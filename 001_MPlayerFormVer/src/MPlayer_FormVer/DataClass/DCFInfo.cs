@@ -118,8 +118,7 @@ namespace MPlayer_FormVer.DataClass {
       var file_name = Path.GetFileNameWithoutExtension(filePath);
       var time_diff = MainForm.Instance.IsFileUtc ? MainForm.Instance.TimeZone : (short)0;
       if(file_name.Length != 12) {
-        var temp_dt = new FileInfo(filePath).LastWriteTime;
-        return temp_dt.AddMinutes(time_diff);
+        return new FileInfo(filePath).LastWriteTime.AddMinutes(time_diff);
       }
       //201208204143.DCF
       var time = new int[6];
@@ -131,7 +130,7 @@ namespace MPlayer_FormVer.DataClass {
         dt = dt.AddMinutes(time_diff);
         return dt;
       } catch {
-        return new FileInfo(filePath).LastWriteTime.AddMinutes(time_diff); ;
+        return new FileInfo(filePath).LastWriteTime.AddMinutes(time_diff);
       }
     }
     #endregion

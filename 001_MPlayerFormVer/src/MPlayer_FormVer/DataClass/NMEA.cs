@@ -96,7 +96,7 @@ namespace MPlayer_FormVer.DataClass {
           case "$GTRIP":
             if(splitData.Count() < 2)
               continue;
-            TripID = splitData[1].ToString();
+            TripID = splitData[1];
             break;
           case "$GPRMC":
             // 초기화

@@ -973,7 +973,7 @@ public class DSP : Form
         /// Index seen at the last tick. It starts at -1 so the first tick with a graph raises
         /// MediaChanged.
         /// </summary>
-        private int previous = -1;
+        private int previousIndex = -1;
         /// <summary>
         /// State seen at the last tick, so StatusChanged fires once per change.
         /// </summary>
@@ -1196,9 +1196,9 @@ public class DSP : Form
                 // fast-forward base there. With a 60 s item, 75 becomes 59.95 and -2 becomes 0.
                 if (mediaPosition != null)
                 {
-                    double ecook = Math.Max(0.0, Math.Min(MediaLength - SEEK_MARGIN, value));
-                    mediaPosition.put_CurrentPosition(ecook);
-                    dLastTime = ecook;
+                    double clamped = Math.Max(0.0, Math.Min(MediaLength - SEEK_MARGIN, value));
+                    mediaPosition.put_CurrentPosition(clamped);
+                    dLastTime = clamped;
                     sw.Start();
                 }
             }
@@ -1234,7 +1234,7 @@ public class DSP : Form
         /// <summary>
         /// 再生音量(0 - 100)を指定します
         /// </summary>
-        public double Volume { get { return GetVolumePercenTage(); } set { SetVolumePercenTage(value); } }
+        public double Volume { get { return GetVolumePercentage(); } set { SetVolumePercentage(value); } }
 
         /// <summary>
         /// 再生リスト #を返します  
@@ -1399,11 +1399,11 @@ public class DSP : Form
             }
             // During Play(string) only the state is refreshed.
             if (btimerStop) return;
-            // previous is updated even when unloaded, so an index change made while nothing is
+            // previousIndex is updated even when unloaded, so an index change made while nothing is
             // loaded never raises MediaChanged later.
-            if (previous != CurrentIndex)
+            if (previousIndex != CurrentIndex)
             {
-                previous = CurrentIndex;
+                previousIndex = CurrentIndex;
                 if (PlayState != PLAYSTATE.UNLOAD)
                 {
                     if (MediaChanged != null) MediaChanged(this, new EventArgs());
@@ -2048,8 +2048,8 @@ public class DSP : Form
 
                 SetDrawPosition();
             }
-            var x = PlayState;
-            control.Visible = (x == PLAYSTATE.PAUSED || x == PLAYSTATE.PLAYING);
+            var state = PlayState;
+            control.Visible = (state == PLAYSTATE.PAUSED || state == PLAYSTATE.PLAYING);
 
         }
 
@@ -2057,7 +2057,7 @@ public class DSP : Form
         /// パーセントで音量調整
         /// </summary>
         /// <param name="percent"></param>
-        private void SetVolumePercenTage(double percent)
+        private void SetVolumePercentage(double percent)
         {
             // Out-of-range values are ignored. 0 maps to -100 dB, 50 to about -6.02 dB and 100 to
             // 0 dB.
@@ -2087,7 +2087,7 @@ public class DSP : Form
         /// パーセント単位で音量を取得する
         /// </summary>
         /// <returns></returns>
-        private double GetVolumePercenTage()
+        private double GetVolumePercentage()
         {
             var volume = audioVolume;
             // Inverse of the percent-to-decibel mapping: -6 dB reads back as 100·10^(-0.3), about
@@ -2492,8 +2492,8 @@ public class DSP : Form
                 pBuffer = Marshal.AllocCoTaskMem(bufferSize);	        // バッファを確保する
                 basicVideo_.GetCurrentImage(ref bufferSize, pBuffer);     // バッファに今の画像のビットマップを書き込む
 
-                byte[] addReadBmp = new byte[bufferSize];
-                Marshal.Copy(pBuffer, addReadBmp, 0, bufferSize);
+                byte[] dibBytes = new byte[bufferSize];
+                Marshal.Copy(pBuffer, dibBytes, 0, bufferSize);
                 Marshal.FreeCoTaskMem(pBuffer);
 
                 byte[] header = new byte[14];
@@ -2501,7 +2501,7 @@ public class DSP : Form
                 header[0] = 66; //B 
                 header[1] = 77; //M 
                 // Bytes 2 to 5 hold the total file size: the header plus the copied buffer.
-                Array.Copy(BitConverter.GetBytes(header.Length + addReadBmp.Length), 0, header, 2, 4);
+                Array.Copy(BitConverter.GetBytes(header.Length + dibBytes.Length), 0, header, 2, 4);
                 // Bytes 10 to 13 hold the pixel data offset: 54 is the 14-byte file header plus a
                 // 40-byte info header.
                 Array.Copy(BitConverter.GetBytes(54), 0, header, 10, 4);
@@ -2509,7 +2509,7 @@ public class DSP : Form
                 using (var myMemStream = new MemoryStream())
                 {
                     myMemStream.Write(header, 0, header.Length);
-                    myMemStream.Write(addReadBmp, 0, addReadBmp.Length);
+                    myMemStream.Write(dibBytes, 0, dibBytes.Length);
                     myMemStream.Seek(0, SeekOrigin.Begin);
                     return Image.FromStream(myMemStream);
                 }
@@ -2709,7 +2709,7 @@ public class DSP : Form
         private FullWindow fullWnd;
         private List<string> playList;
 
-        private int previous = -1;
+        private int previousIndex = -1;
         private int currentIndex;
         private Control control;
         private Control normalScrnControl;
@@ -2867,10 +2867,10 @@ public class DSP : Form
         /// </summary>
         public double Volume
         {
-            get { return GetVolumePercenTage(); }
+            get { return GetVolumePercentage(); }
             set
             {
-                SetVolumePercenTage(value);
+                SetVolumePercentage(value);
             }
         }
 
@@ -3134,7 +3134,7 @@ public class DSP : Form
         /// パーセントで音量調整
         /// </summary>
         /// <param name="percent"></param>
-        public void SetVolumePercenTage(double percent)
+        public void SetVolumePercentage(double percent)
         {
             // Same percent-to-decibel mapping as the other player; 25 gives 20·log10(0.25), about
             // -12.04 dB.
@@ -3148,7 +3148,7 @@ public class DSP : Form
         /// パーセント単位で音量を取得する
         /// </summary>
         /// <returns></returns>
-        public double GetVolumePercenTage()
+        public double GetVolumePercentage()
         {
             var volume = audioVolume;
             // Inverse mapping: -12.04 dB reads back as 25.
@@ -3187,12 +3187,12 @@ public class DSP : Form
             // Caps at the duration minus 0.05 and floors at 0; a duration at or below 0.05 forces
             // 0. With a 60 s item, 70 becomes 59.95 and -1 becomes 0.
             if (mediaPosition == null) return;
-            double ecook = 0.0;
+            double clamped = 0.0;
             if (mediaPosition.Duration > SEEK_MARGIN)
-                ecook = Math.Min(sec, mediaPosition.Duration - SEEK_MARGIN);
-            if (ecook < 0)
-                ecook = 0.0;
-            mediaPosition.CurrentPosition = ecook;
+                clamped = Math.Min(sec, mediaPosition.Duration - SEEK_MARGIN);
+            if (clamped < 0)
+                clamped = 0.0;
+            mediaPosition.CurrentPosition = clamped;
         }
 
         /// <summary>
@@ -3388,11 +3388,11 @@ public class DSP : Form
         /// </summary>
         public void ClearPlayList()
         {
-            // Resetting previous and previousState makes the next tick raise both MediaChanged and
+            // Resetting previousIndex and previousState makes the next tick raise both MediaChanged and
             // StatusChanged. CurrentIndex goes back to 0, not -1 as in the DirectShowLib player.
             Stop();
             playList.Clear();
-            previous = -1;
+            previousIndex = -1;
             previousState = PLAYSTATE.UNLOAD;
             CurrentIndex = 0;
         }
@@ -3414,9 +3414,9 @@ public class DSP : Form
                 videoPositionCount = 0;
             }
 
-            if (previous != CurrentIndex)
+            if (previousIndex != CurrentIndex)
             {
-                previous = CurrentIndex;
+                previousIndex = CurrentIndex;
                 if (MediaChanged != null) MediaChanged(this, new EventArgs());
             }
             var state = PlayState;

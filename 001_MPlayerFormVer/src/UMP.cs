@@ -607,7 +607,7 @@ public class UMP : UserControl
         }
     }
     // ダブルクリック
-    private void Mouse_DblClicked( object sendr, MouseButtonEventArgs e ){
+    private void Mouse_DblClicked( object sender, MouseButtonEventArgs e ){
         // Passes the double-click on as this control's event, without the mouse details.
         if( MouseDoubleClicked!= null ){ MouseDoubleClicked(this, new EventArgs()); }
     }

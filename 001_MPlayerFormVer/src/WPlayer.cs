@@ -43,7 +43,7 @@ public partial class WPlayer : Form
     }
 
     /// <summary>
-    /// Its values also serve as array indexes (FRONT is 0, REAR is 1) in SwithPlayer,
+    /// Its values also serve as array indexes (FRONT is 0, REAR is 1) in SwitchPlayer,
     /// GetPlayListCount and GetPlayList, so reordering them swaps which panel's player is used.
     /// </summary>
     public enum SCREEN
@@ -104,7 +104,7 @@ public partial class WPlayer : Form
     /// </summary>
     public int Target { get { return lPanel.Visible ? 0 : 1; } }
     /// <summary>
-    /// StatusChanged is raised here even when the value equals the current screen and SwithPlayer
+    /// StatusChanged is raised here even when the value equals the current screen and SwitchPlayer
     /// returns at once.
     /// </summary>
     public SCREEN PlayerScrn
@@ -112,7 +112,7 @@ public partial class WPlayer : Form
         get { return playerScrn; }
         set
         {
-            SwithPlayer(value);
+            SwitchPlayer(value);
             StatusChanged?.Invoke(this, new EventArgs());
         }
     }
@@ -441,10 +441,10 @@ public partial class WPlayer : Form
     /// index, position and state are read, and the incoming player is brought to the same clip,
     /// offset and state.
     /// </summary>
-    public void SwithPlayer(SCREEN pMode_)
+    public void SwitchPlayer(SCREEN scrn_)
     {
-        var tgt = this.playerScrn;
-        if (tgt == pMode_) return;
+        var currentScrn = this.playerScrn;
+        if (currentScrn == scrn_) return;
 
         // Silences per-player events during the handover. The finally block clears this flag and
         // raises one MediaChanged and one StatusChanged.
@@ -454,14 +454,14 @@ public partial class WPlayer : Form
             if (playerMode == PLAYER_MODE.DSP)
             {
                 // The SCREEN value is used directly as the slot index.
-                var player = dsPlayer[(int)tgt];
-                var next = dsPlayer[(int)pMode_];
+                var player = dsPlayer[(int)currentScrn];
+                var next = dsPlayer[(int)scrn_];
                 var playstate = (PLAYSTATE)player.PlayState;
 
                 // Pausing before the read keeps the position from advancing between the read and
                 // the stop.
                 if (playstate == PLAYSTATE.PLAYING) player.Pause();
-                double playPox = player.PlayPosition;
+                double playPos = player.PlayPosition;
                 int playIndex = player.CurrentIndex;
                 player.Stop();
 
@@ -474,11 +474,11 @@ public partial class WPlayer : Form
                     switch (playstate)
                     {
                         case PLAYSTATE.PLAYING:
-                            next.PlayPosition = playPox;
+                            next.PlayPosition = playPos;
                             next.Play();
                             break;
                         case PLAYSTATE.PAUSED:
-                            next.PlayPosition = playPox;
+                            next.PlayPosition = playPos;
                             break;
                         case PLAYSTATE.STOPPED:
                             next.Stop(playIndex);
@@ -490,14 +490,14 @@ public partial class WPlayer : Form
                     switch (playstate)
                     {
                         case PLAYSTATE.PLAYING:
-                            next.Play(playIndex, playPox);
+                            next.Play(playIndex, playPos);
                             break;
                         case PLAYSTATE.PAUSED:
                             // Loads the clip from its start, holds it, and then seeks to the saved
                             // offset, such as 12.5, so the paused frame matches the outgoing view.
                             next.Play(playIndex, 0);
                             next.Pause();
-                            next.PlayPosition = playPox;
+                            next.PlayPosition = playPos;
                             break;
                         case PLAYSTATE.STOPPED:
                             next.Stop(playIndex);
@@ -509,10 +509,10 @@ public partial class WPlayer : Form
             {
                 // In this engine the outgoing player is only paused, never stopped, and the
                 // incoming player is hidden while it is brought to the same point.
-                if (tgt == SCREEN.FRONT && pMode_ == SCREEN.REAR)
+                if (currentScrn == SCREEN.FRONT && scrn_ == SCREEN.REAR)
                 {
                     int playIndex = umPlayer[0].CurrentIndex;
-                    double playPox = umPlayer[0].PlayPosition;
+                    double playPos = umPlayer[0].PlayPosition;
                     var ftstate = umPlayer[0].PlayState;
                     var rtstate = umPlayer[1].PlayState;
                     if (ftstate == UMP.PLAYSTATE.PLAYING)
@@ -522,27 +522,27 @@ public partial class WPlayer : Form
                     {
                         case UMP.PLAYSTATE.PAUSED:
                             if (rtstate == UMP.PLAYSTATE.PAUSED && umPlayer[1].CurrentIndex == playIndex)
-                                umPlayer[1].PlayPosition = playPox;
+                                umPlayer[1].PlayPosition = playPos;
                             else
                             {
-                                umPlayer[1].Play(playIndex, playPox);
+                                umPlayer[1].Play(playIndex, playPos);
                                 umPlayer[1].Pause();
                             }
                             break;
                         case UMP.PLAYSTATE.PLAYING:
                             if (rtstate == UMP.PLAYSTATE.PAUSED && umPlayer[1].CurrentIndex == playIndex)
                             {
-                                umPlayer[1].PlayPosition = playPox;
+                                umPlayer[1].PlayPosition = playPos;
                                 umPlayer[1].Play();
                             }
                             else
                             {
-                                umPlayer[1].Play(playIndex, playPox);
+                                umPlayer[1].Play(playIndex, playPos);
                             }
                             break;
                         case UMP.PLAYSTATE.STOPPED:
                         case UMP.PLAYSTATE.UNLOAD:
-                            umPlayer[1].Play(playIndex, playPox);
+                            umPlayer[1].Play(playIndex, playPos);
                             umPlayer[1].Stop();
                             break;
                     }
@@ -553,10 +553,10 @@ public partial class WPlayer : Form
                 }
 
                 // Mirror of the branch above with the roles of slots 0 and 1 swapped.
-                if (tgt == SCREEN.REAR && pMode_ == SCREEN.FRONT)
+                if (currentScrn == SCREEN.REAR && scrn_ == SCREEN.FRONT)
                 {
                     int playIndex = umPlayer[1].CurrentIndex;
-                    double playPox = umPlayer[1].PlayPosition;
+                    double playPos = umPlayer[1].PlayPosition;
                     var ftstate = umPlayer[0].PlayState;
                     var rtstate = umPlayer[1].PlayState;
                     if (rtstate == UMP.PLAYSTATE.PLAYING)
@@ -566,27 +566,27 @@ public partial class WPlayer : Form
                     {
                         case UMP.PLAYSTATE.PAUSED:
                             if (ftstate == UMP.PLAYSTATE.PAUSED && umPlayer[0].CurrentIndex == playIndex)
-                                umPlayer[0].PlayPosition = playPox;
+                                umPlayer[0].PlayPosition = playPos;
                             else
                             {
-                                umPlayer[0].Play(playIndex, playPox);
+                                umPlayer[0].Play(playIndex, playPos);
                                 umPlayer[0].Pause();
                             }
                             break;
                         case UMP.PLAYSTATE.PLAYING:
                             if (ftstate == UMP.PLAYSTATE.PAUSED && umPlayer[0].CurrentIndex == playIndex)
                             {
-                                umPlayer[0].PlayPosition = playPox;
+                                umPlayer[0].PlayPosition = playPos;
                                 umPlayer[0].Play();
                             }
                             else
                             {
-                                umPlayer[0].Play(playIndex, playPox);
+                                umPlayer[0].Play(playIndex, playPos);
                             }
                             break;
                         case UMP.PLAYSTATE.STOPPED:
                         case UMP.PLAYSTATE.UNLOAD:
-                            umPlayer[0].Play(playIndex, playPox);
+                            umPlayer[0].Play(playIndex, playPos);
                             umPlayer[0].Stop();
                             break;
                     }
@@ -599,7 +599,7 @@ public partial class WPlayer : Form
         {
             // Runs even if a player throws, so the screen field, audio routing and layout always
             // follow the requested screen.
-            playerScrn = pMode_;
+            playerScrn = scrn_;
             ApplyVolume();
             // Shows the new panel, which also flips Target.
             WPlayer_SizeChanged(this, null);
@@ -696,7 +696,7 @@ public partial class WPlayer : Form
         // Read from the active engine before branching; the values are used only in the stopped
         // case.
         int index = this.CurrentIndex;
-        double playPox = this.PlayPosition;
+        double playPos = this.PlayPosition;
 
         if (playerMode == PLAYER_MODE.DSP)
         {
@@ -705,7 +705,7 @@ public partial class WPlayer : Form
             switch (state)
             {
                 case PLAYSTATE.STOPPED:
-                    dsPlayer[Target].Play(index, playPox);
+                    dsPlayer[Target].Play(index, playPos);
                     break;
                 case PLAYSTATE.PAUSED:
                     dsPlayer[Target].Play();

@@ -13,7 +13,7 @@ namespace WpfMediaElement
     {
         private bool reversed;
 
-        private FieldInfo hlp;
+        private FieldInfo helperField;
 
         private object helperObject;
 
@@ -22,7 +22,7 @@ namespace WpfMediaElement
         public MediaElm()
         {
             this.InitializeComponent();
-            this.Loaded += delegate(object param0, RoutedEventArgs param1) { this.SetRender(); };
+            this.Loaded += delegate(object sender, RoutedEventArgs e) { this.SetRender(); };
         }
 
         /// <summary>
@@ -45,7 +45,7 @@ namespace WpfMediaElement
             set {
                 this.MediaElement1 = value;
                 // The reflected helper belongs to the replaced element, so State looks it up again.
-                this.hlp = null;
+                this.helperField = null;
             }
         }
 
@@ -84,23 +84,23 @@ namespace WpfMediaElement
         /// <param name="rateX">中心位置X</param>
         /// <param name="rateY">中心位置Y</param>
         /// <param name="multi">拡大率</param>
-        /// <param name="origin_">ウィンドウサイズ</param>
-        public void ClipVideo(double rateX, double rateY, int multi, Size origin_)
+        /// <param name="size_">ウィンドウサイズ</param>
+        public void ClipVideo(double rateX, double rateY, int multi, Size size_)
         {
             TransformGroup group = new TransformGroup();
             TranslateTransform move = new TranslateTransform();
             // Shifts the chosen point to the centre, e.g. width 800 and rateX 0.25 gives X = 400 -
             // 200 = 200.
-            move.X = (origin_.Width / 2 - (rateX * origin_.Width));
-            move.Y = (origin_.Height / 2 - (rateY * origin_.Height));
+            move.X = (size_.Width / 2 - (rateX * size_.Width));
+            move.Y = (size_.Height / 2 - (rateY * size_.Height));
             group.Children.Add(move);
             // Scaling about the centre keeps the shifted point in the middle of the view.
             this.Player.RenderTransformOrigin = new System.Windows.Point(0.5, 0.5);
-            ScaleTransform trans = new ScaleTransform();
+            ScaleTransform scale = new ScaleTransform();
             // A negative X scale mirrors the image, so zoom and mirroring are applied together.
-            trans.ScaleX = this.reversed ? (-1 * multi) : multi;
-            trans.ScaleY = multi;
-            group.Children.Add(trans);
+            scale.ScaleX = this.reversed ? (-1 * multi) : multi;
+            scale.ScaleY = multi;
+            group.Children.Add(scale);
 
             this.Player.RenderTransform = group;
         }
@@ -117,10 +117,10 @@ namespace WpfMediaElement
                 }
                 // The reflected fields and the helper object are looked up once, on first read
                 // with a source set, and reused afterwards.
-                if ((this.hlp == null)) {
-                    this.hlp =
+                if ((this.helperField == null)) {
+                    this.helperField =
                             typeof(MediaElement).GetField("_helper", (BindingFlags.Instance | BindingFlags.NonPublic));
-                    this.helperObject = this.hlp.GetValue(this.MediaElement1);
+                    this.helperObject = this.helperField.GetValue(this.MediaElement1);
                     this.stateField =
                             this.helperObject.GetType().GetField("_currentState",
                                 (BindingFlags.Instance | BindingFlags.NonPublic));

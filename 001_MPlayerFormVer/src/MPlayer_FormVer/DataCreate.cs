@@ -185,7 +185,7 @@ namespace MPlayer_FormVer
 
             // A run of invalid speeds reuses the last speed for at most 150 samples. From the
             // 151st onward the invalid value stays, and any valid sample resets the count.
-            int FASTREPLAYCOUNT = ConstClass.INTERPORATE_SPEED_LIMIT;
+            int interpolateCount = ConstClass.INTERPORATE_SPEED_LIMIT;
             foreach (var item in chDatas)
             {
                 //前の情報を使うと同時にカウント減らして、正常値が来ない限り減らし続ける
@@ -194,16 +194,16 @@ namespace MPlayer_FormVer
                 {
                     if (result.Count > 0)
                     {
-                        if (FASTREPLAYCOUNT > 0)
+                        if (interpolateCount > 0)
                         {
                             item.Speed = result.Last().Speed;
                         }
                     }
-                    FASTREPLAYCOUNT--;
+                    interpolateCount--;
                 }
                 else
                 {
-                    FASTREPLAYCOUNT = ConstClass.INTERPORATE_SPEED_LIMIT;
+                    interpolateCount = ConstClass.INTERPORATE_SPEED_LIMIT;
                 }
 
                 result.Add(item);

@@ -36,8 +36,8 @@ namespace MPlayer_FormVer
             {
                 if (File.Exists(f))
                 {
-                    var fileINfo = new FileInfo(f);
-                    totalBytes += (UInt64)fileINfo.Length;
+                    var fileInfo = new FileInfo(f);
+                    totalBytes += (UInt64)fileInfo.Length;
                 }
             }
 

@@ -137,8 +137,8 @@ namespace MPlayer_FormVer
                         // saving. Subtracting it turns the recorded time into UTC for the "Z"
                         // suffix; e.g. 540 minutes turns 18:00 into 09:00.
                         short utcDelta = MainForm.Instance.IsFileUtc ? MainForm.Instance.TimeZone : (short)(zoneInfo.BaseUtcOffset.TotalMinutes);
-                        DateTime lat = val.DateTime.AddMinutes(-utcDelta);
-                        CreateTag(doc, "when", lat.ToString("yyyy-MM-ddTHH:mm:ssZ", CultureInfo.InvariantCulture), null, gpsPolyLineTrack);
+                        DateTime utcTime = val.DateTime.AddMinutes(-utcDelta);
+                        CreateTag(doc, "when", utcTime.ToString("yyyy-MM-ddTHH:mm:ssZ", CultureInfo.InvariantCulture), null, gpsPolyLineTrack);
                         CreateTag(doc, "gx:coord", val.Lon.ToString(CultureInfo.InvariantCulture) + " " + val.Lat.ToString(CultureInfo.InvariantCulture) + " 0", "http://www.google.com/kml/ext/2.2", gpsPolyLineTrack);
                     }
                 }
@@ -155,10 +155,10 @@ namespace MPlayer_FormVer
                     short utcDelta = MainForm.Instance.IsFileUtc ? MainForm.Instance.TimeZone : (short)(zoneInfo.BaseUtcOffset.TotalMinutes);
                     DateTime created = eve.Date.AddMinutes(-utcDelta);
 
-                    XmlElement playmark = CreateTag(doc, "Placemark", null, null, eventFolder);
-                    CreateTag(doc, "name", eve.Event, null, playmark);
+                    XmlElement placemark = CreateTag(doc, "Placemark", null, null, eventFolder);
+                    CreateTag(doc, "name", eve.Event, null, placemark);
 
-                    XmlElement look = CreateTag(doc, "LookAt", null, null, playmark);
+                    XmlElement look = CreateTag(doc, "LookAt", null, null, placemark);
                     XmlElement timestamp = CreateTag(doc, "gx:TimeStamp", null, "http://www.google.com/kml/ext/2.2", look);
                     CreateTag(doc, "when", created.ToString("yyyy-MM-ddTHH:mm:ssZ", CultureInfo.InvariantCulture), null, timestamp);
                     CreateTag(doc, "longitude", string.Format(CultureInfo.InvariantCulture, "{0:f6}", eve.Lon), null, look);
@@ -166,20 +166,20 @@ namespace MPlayer_FormVer
                     CreateTag(doc, "altitude", "0", null, look);
 
                     StringBuilder sb = new StringBuilder();
-                    string thumbFolders = Path.Combine(MainForm.Instance.AppFilesPath, ConstClass.PATH_THUMBS);
+                    string thumbFolder = Path.Combine(MainForm.Instance.AppFilesPath, ConstClass.PATH_THUMBS);
                     string thumbFile = PlayListWindow.CreateThumbFileName(eve.Path);
 
                     var base64 = "";
                     // Loading the cached thumbnail as an Image only checks that it decodes; its
                     // bytes are then embedded as is.
-                    if (File.Exists(Path.Combine(thumbFolders, thumbFile)))
+                    if (File.Exists(Path.Combine(thumbFolder, thumbFile)))
                     {
                         try
                         {
-                            using (var fs = new FileStream(Path.Combine(thumbFolders, thumbFile), FileMode.Open, FileAccess.Read))
-                            using (var iii = Image.FromStream(fs))// to check exception
+                            using (var fs = new FileStream(Path.Combine(thumbFolder, thumbFile), FileMode.Open, FileAccess.Read))
+                            using (var image = Image.FromStream(fs))// to check exception
                             { }
-                            base64 = Bin2Base64(Path.Combine(thumbFolders, thumbFile));
+                            base64 = Bin2Base64(Path.Combine(thumbFolder, thumbFile));
                         }
                         catch (Exception) // if thumb file broken try to make thumbnail image
                         {
@@ -219,7 +219,7 @@ namespace MPlayer_FormVer
                     if (0.0 <= eve.Speed) sb.AppendLine(string.Format((MainForm.Instance.Settings.SpeedUnit ? Properties.Resources.KML_SPEED_MILE : Properties.Resources.KML_SPEED), eve.Speed));
                     if (0.0 <= eve.Dir && eve.Dir < 360) { sb.AppendLine(string.Format(Properties.Resources.KML_DIRECTION, eve.Dir)); CreateTag(doc, "heading", string.Format(CultureInfo.InvariantCulture, "{0:f0}", eve.Dir), null, look); }
 
-                    XmlElement desc = CreateTag(doc, "description", null, null, playmark);
+                    XmlElement desc = CreateTag(doc, "description", null, null, placemark);
                     // The description holds HTML, so it goes in a CDATA section instead of escaped
                     // text.
                     XmlCDataSection cData = doc.CreateCDataSection(sb.ToString());
@@ -231,8 +231,8 @@ namespace MPlayer_FormVer
                     if (eve.Event == Properties.Resources.STRING_EVENT_MANUAL) styleNum = 1;
                     if (eve.Event == Properties.Resources.STRING_EVENT_PARKING) styleNum = 2;
 
-                    CreateTag(doc, "styleUrl", "#Events" + styleNum, null, playmark);
-                    XmlElement point = CreateTag(doc, "Point", null, null, playmark);
+                    CreateTag(doc, "styleUrl", "#Events" + styleNum, null, placemark);
+                    XmlElement point = CreateTag(doc, "Point", null, null, placemark);
                     CreateTag(doc, "coordinates", string.Format(CultureInfo.InvariantCulture, "{0:f6},{1:f6},{2}", eve.Lon, eve.Lat, 0), null, point);
                 }
             }

@@ -122,16 +122,16 @@ namespace MPlayer_FormVer
             foreach (ToolStripMenuItem item in menuStrip.Items)
                 item.Font = new Font(item.Font.Name, item.Font.Size *  FontMulti);
 
-            List<Control> datatypes = new List<Control>();
-            datatypes.Add(comboBox_Drives);
-            datatypes.Add(buttonShowMap);
-            datatypes.Add(label_PlayState);
-            datatypes.Add(labelGXInfo);
-            datatypes.Add(labelGYInfo);
-            datatypes.Add(labelGZInfo);
-            datatypes.Add(labelSpeedInfo);
-            datatypes.Add(labelTimeDisplay);
-            foreach (Control item in datatypes)
+            List<Control> scaledControls = new List<Control>();
+            scaledControls.Add(comboBox_Drives);
+            scaledControls.Add(buttonShowMap);
+            scaledControls.Add(label_PlayState);
+            scaledControls.Add(labelGXInfo);
+            scaledControls.Add(labelGYInfo);
+            scaledControls.Add(labelGZInfo);
+            scaledControls.Add(labelSpeedInfo);
+            scaledControls.Add(labelTimeDisplay);
+            foreach (Control item in scaledControls)
                 item.Font = new Font(item.Font.Name, item.Font.Size * FontMulti);
             foreach (ToolStripStatusLabel item in statusStrip1.Items)
                 item.Font = new Font(item.Font.Name, item.Font.Size * FontMulti);
@@ -162,8 +162,8 @@ namespace MPlayer_FormVer
             Application.AddMessageFilter(this);
             RegisterChangeNotify();
 
-            ToolStripControlHost selectedDriver = new ToolStripControlHost(comboBox_Drives);
-            menuStrip.Items.Insert(1, selectedDriver);
+            ToolStripControlHost driveComboHost = new ToolStripControlHost(comboBox_Drives);
+            menuStrip.Items.Insert(1, driveComboHost);
 
             gui.Menu.SetMenu(menuStrip);
             //----------表示文字を変更 -必須ではないもの-----------
@@ -209,13 +209,13 @@ namespace MPlayer_FormVer
 
                             // 72 steps of 360 / 72 = 5 degrees each. Marker i is rotated by i * 5
                             // degrees, so index 18 is 90 degrees.
-                            int discretion = 72;
-                            for (int i = 0; i < discretion; i++)
+                            int rotationSteps = 72;
+                            for (int i = 0; i < rotationSteps; i++)
                             {
                                 CurrentMarkers.Add(ImageProcess.GetBase64FromImage(
-                                    ImageProcess.RotateBmp(image_normal, i * (360.0f / discretion)), ImageFormat.Png));
+                                    ImageProcess.RotateBmp(image_normal, i * (360.0f / rotationSteps)), ImageFormat.Png));
                                 CurrentMarker_Disable.Add(ImageProcess.GetBase64FromImage(
-                                    ImageProcess.RotateBmp(image_disable, i * (360.0f / discretion)), ImageFormat.Png));
+                                    ImageProcess.RotateBmp(image_disable, i * (360.0f / rotationSteps)), ImageFormat.Png));
                             }
                         }
                     }
@@ -1044,7 +1044,7 @@ namespace MPlayer_FormVer
             }
         }
 
-        private void GettDataOfCurrentCED(string fileName_)
+        private void GetDataOfCurrentCED(string fileName_)
         {
             string infoPath;
             // Files that are not in the current camera's list keep the previous data.
@@ -1419,13 +1419,13 @@ namespace MPlayer_FormVer
         private void RestartApp()
         {
             new XmlParser().WriteXml(Settings);
-            using (Process currentProcess = new Process())
+            using (Process restartProcess = new Process())
             {
-                currentProcess.StartInfo.FileName = Application.ExecutablePath;
+                restartProcess.StartInfo.FileName = Application.ExecutablePath;
                 // The new process receives the culture name, which the constructor reads as its
                 // locale.
-                currentProcess.StartInfo.Arguments = new CultureInfo(Settings.LCID, false).Name;
-                currentProcess.Start();
+                restartProcess.StartInfo.Arguments = new CultureInfo(Settings.LCID, false).Name;
+                restartProcess.Start();
             }
             Close();
         }
@@ -1785,14 +1785,14 @@ namespace MPlayer_FormVer
         }
 
         //無操作時間の経過に伴い、動画プレーヤーの描画の乱れを修正
-        public void UpdateMediaPlayer(int interval, double pp_)
+        public void UpdateMediaPlayer(int interval, double playPosition_)
         {
             // Only the WMP mode needs this redraw. DSP returns at once.
             if (player.PlayerMode == WPlayer.PLAYER_MODE.DSP)
                 return;
             player.Visible = false;
-            if (pp_ >= 0)
-                player.PlayPosition = pp_;
+            if (playPosition_ >= 0)
+                player.PlayPosition = playPosition_;
             Thread.Sleep(interval);
             player.Refresh();
             player.Visible = true;
@@ -1927,17 +1927,16 @@ namespace MPlayer_FormVer
             {
                 if (displayedImage == null)
                     return false;
-                // The first value is the output width and the second the height. The frame is
-                // fitted to the panel while keeping its aspect ratio. Panel 588x347 with a
-                // 1920x1080 frame gives min(588, 616) = 588 and min(347, 330) = 330, so the output
-                // is 588x330.
-                int height = Math.Min(panel_MediaPlayer.Width, panel_MediaPlayer.Height * displayedImage.Width / displayedImage.Height);
-                int width = Math.Min(panel_MediaPlayer.Height, panel_MediaPlayer.Width * displayedImage.Height / displayedImage.Width);
+                // The frame is fitted to the panel while keeping its aspect ratio. Panel 588x347
+                // with a 1920x1080 frame gives min(588, 616) = 588 and min(347, 330) = 330, so the
+                // output is 588x330.
+                int width = Math.Min(panel_MediaPlayer.Width, panel_MediaPlayer.Height * displayedImage.Width / displayedImage.Height);
+                int height = Math.Min(panel_MediaPlayer.Height, panel_MediaPlayer.Width * displayedImage.Height / displayedImage.Width);
 
-                bmp = new Bitmap(height, width);
+                bmp = new Bitmap(width, height);
                 using (Graphics g = Graphics.FromImage(bmp))
                 {
-                    g.DrawImage(displayedImage, new Rectangle(0, 0, height, width),
+                    g.DrawImage(displayedImage, new Rectangle(0, 0, width, height),
                         new Rectangle(0, 0, displayedImage.Width, displayedImage.Height), GraphicsUnit.Pixel);
                 }
             }
@@ -2094,16 +2093,16 @@ namespace MPlayer_FormVer
         /// <summary>
         /// [CED一行分のデータのインターバル(ms)]=[動画全体の長さ(ms)]/[行数]
         /// </summary>
-        private double GetCEDInterval(double entryLength, int entryNumber)
+        private double GetCEDInterval(double totalLength, int entryCount)
         {
             // Returns 100 ms when the length or row count is zero, which avoids a division by
             // zero.
-            if ((entryLength <= 0) || entryNumber == 0)
+            if ((totalLength <= 0) || entryCount == 0)
                 return ConstClass.DATA_ENTRY_INTERVAL;
             // Row interval in ms = length (s) * 1000 / rows, capped at 200, the interval of an NMEA
             // log (five rows a second). For 60 s: 600 rows gives 100, 1200 rows gives 50, 300 rows
             // gives 200, and 200 rows gives 300, which is capped to 200.
-            return Math.Min(200, (entryLength * 1000) / entryNumber);
+            return Math.Min(200, (totalLength * 1000) / entryCount);
         }
 
         private delegate void D_GetMediaLength();
@@ -2133,7 +2132,7 @@ namespace MPlayer_FormVer
             if (previousFilePath == currentFilePath)
                 return;
             previousFilePath = currentFilePath;
-            GettDataOfCurrentCED(currentFilePath);
+            GetDataOfCurrentCED(currentFilePath);
 
             PlayListWindow w = (player.PlayerScrn == WPlayer.SCREEN.FRONT) ? playlistWindow : playlistWindow_Rear;
             if (w != null)

@@ -550,10 +550,10 @@ namespace MPlayer_FormVer
         /// <summary>
         ///  OpenLayersで地図を表示するHTMLを作成する
         /// </summary>
-        /// <param name="potision_"></param>
+        /// <param name="position_"></param>
         /// <param name="zoom"></param>
         /// <returns></returns>
-        public static string CreateOpenLayers(LocationData potision_, int zoom)
+        public static string CreateOpenLayers(LocationData position_, int zoom)
         {
             if (string.IsNullOrEmpty(MainForm.Instance.MapApiUrl) || string.IsNullOrEmpty(MainForm.Instance.MapTileUrl))
             {
@@ -562,28 +562,28 @@ namespace MPlayer_FormVer
 
             StringBuilder sb = new StringBuilder();
 
-            const int maxZoom = 4;      // 拡大率の上限(15)と下限(4)の設定
-            const int minZoom = 15;
+            const int minZoom = 4;      // 拡大率の上限(15)と下限(4)の設定
+            const int maxZoom = 15;
 
             string addApiUrl = "<script type='text/javascript' src='" + MainForm.Instance.MapApiUrl + "' charset='UTF-8'></script>";
             string addMapTileUrl = "map.addLayer(new OpenLayers.Layer.OSM('Map', '" + MainForm.Instance.MapTileUrl + "'));";
 
             string copyRightDisplayBlock;
             string copyRightText;
-            string secControl;
+            string attributionControl;
             if (string.IsNullOrEmpty(MainForm.Instance.CopyRightText))
             {
                 // 著作権文字なしの場合
                 copyRightDisplayBlock = "none;";
                 copyRightText = string.Empty;
 
-                secControl = "new OpenLayers.Control.Attribution(),";
+                attributionControl = "new OpenLayers.Control.Attribution(),";
             }
             else
             {
                 copyRightDisplayBlock = "block;";
                 copyRightText = MainForm.Instance.CopyRightText;
-                secControl = "// new OpenLayers.Control.Attribution(),";
+                attributionControl = "// new OpenLayers.Control.Attribution(),";
             }
             sb.AppendLine(@"
 <html>
@@ -667,8 +667,8 @@ namespace MPlayer_FormVer
         var globeElement;           // 地球アイコン(の要素)
  
         //// 初期値
-        var initCX = " + potision_.Lon.ToString(CultureInfo.InvariantCulture) + @";                // 初期経度
-        var initCY = " + potision_.Lat.ToString(CultureInfo.InvariantCulture) + @";                // 初期緯度
+        var initCX = " + position_.Lon.ToString(CultureInfo.InvariantCulture) + @";                // 初期経度
+        var initCY = " + position_.Lat.ToString(CultureInfo.InvariantCulture) + @";                // 初期緯度
         var initZoomLv = " + MainForm.Instance.Settings.MapZoomLv + @";    // 初期ズームレベル
  
         //// マーカーアイコンの生成
@@ -725,7 +725,7 @@ namespace MPlayer_FormVer
                         // new OpenLayers.Control.Zoom(),
                         new OpenLayers.Control.ZoomPanel(),
                         new OpenLayers.Control.LayerSwitcher(),
-                        " + secControl + @" 
+                        " + attributionControl + @" 
                         new OpenLayers.Control.OverviewMap()
                 ],
                 projection: projection3857,
@@ -747,7 +747,7 @@ namespace MPlayer_FormVer
             // ズームレベルの上限と下限を設定する
             map.isValidZoomLevel = function(zoomLevel) 
             {
-                return ( (zoomLevel != null) && (zoomLevel >= " + maxZoom + ") && (zoomLevel <= " + minZoom + @") );
+                return ( (zoomLevel != null) && (zoomLevel >= " + minZoom + ") && (zoomLevel <= " + maxZoom + @") );
             };
            
             //// 地図レイヤーの生成・重ね合わせ

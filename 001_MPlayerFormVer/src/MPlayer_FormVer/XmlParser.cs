@@ -60,23 +60,23 @@ namespace MPlayer_FormVer
             try
             {
                 // setting access right
-                var ar = new FileSystemAccessRule(
+                var accessRule = new FileSystemAccessRule(
                     new NTAccount(WindowsIdentity.GetCurrent().Name),
                     FileSystemRights.FullControl,
                     AccessControlType.Allow);
                 // The access rule grants FullControl to the current user's account only. It takes
                 // effect only because this FileSecurity is passed to the FileStream constructor
                 // below when the file is created.
-                var fs = new FileSecurity();
+                var security = new FileSecurity();
                 // The security descriptor holds just this one rule. Where the account cannot be
                 // resolved (Mono), the file keeps the default rights.
-                try { fs.AddAccessRule(ar); } catch (IdentityNotMappedException) { }
+                try { security.AddAccessRule(accessRule); } catch (IdentityNotMappedException) { }
 
                 // save stream to file
                 var serializer = new DataContractSerializer(typeof(Settings));
                 // FileMode.Create truncates an existing file or creates a new one. FileShare.None
                 // keeps other handles out during the write, and 0x4000 is a 16384-byte buffer.
-                using (var stream = new FileStream(this.xmlFilePath, FileMode.Create, FileSystemRights.Write, FileShare.None, 0x4000, FileOptions.None, fs))
+                using (var stream = new FileStream(this.xmlFilePath, FileMode.Create, FileSystemRights.Write, FileShare.None, 0x4000, FileOptions.None, security))
                 {
                     // Disposing the stream at the end of the using block flushes the buffered XML
                     // to disk.

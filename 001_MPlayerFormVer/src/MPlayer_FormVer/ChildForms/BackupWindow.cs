@@ -56,11 +56,11 @@ namespace MPlayer_FormVer.ChildForms
         {
             public BackupVideoInfo(MPlayer_FormVer.DataClass.DCFInfo dInfo)
             {
-                this.Paths = dInfo.FilePath;
-                this.FileName = Path.GetFileName(this.Paths);
-                this.Parent = Path.GetFileName(Path.GetDirectoryName(this.Paths));
+                this.FilePath = dInfo.FilePath;
+                this.FileName = Path.GetFileName(this.FilePath);
+                this.Parent = Path.GetFileName(Path.GetDirectoryName(this.FilePath));
                 this.Date = dInfo.FileDate;
-                this.Thumb = PlayListWindow.CreateThumbFileName(this.Paths);
+                this.Thumb = PlayListWindow.CreateThumbFileName(this.FilePath);
                 this.EventName = dInfo.GetEventName();
                 try
                 {
@@ -81,7 +81,7 @@ namespace MPlayer_FormVer.ChildForms
                 }
             }
 
-            public string Paths { get; set; }
+            public string FilePath { get; set; }
             public string FileName { get; set; }
             public string Parent { get; set; }
             public string CedPath { get; set; }
@@ -568,7 +568,7 @@ namespace MPlayer_FormVer.ChildForms
             var dest = Path.Combine(backupRootFolder, this.textBoxFolder.Text);
             sourceFiles = new List<string>();
             destinations = new List<string>();
-            var fw = new FileTreat();
+            var fileTreat = new FileTreat();
             // settings.old takes precedence over settings.bin; only one of the two is copied.
             // Either file keeps its path relative to baseFolder under the new folder.
             var old = Path.Combine(baseFolder, ConstClass.SETTING_LOCATION, ConstClass.SETTING_FILE_OLD);
@@ -576,12 +576,12 @@ namespace MPlayer_FormVer.ChildForms
             if (File.Exists(old))
             {
                 this.sourceFiles.Add(old);
-                this.destinations.Add(fw.ReplacePath(old, baseFolder, dest));
+                this.destinations.Add(fileTreat.ReplacePath(old, baseFolder, dest));
             }
             else if (File.Exists(bin))
             {
                 this.sourceFiles.Add(bin);
-                this.destinations.Add(fw.ReplacePath(bin, baseFolder, dest));
+                this.destinations.Add(fileTreat.ReplacePath(bin, baseFolder, dest));
             }
             // Row i of the grid, buInfos[i] and ceds[i] are filled together in ShowDialog, so the
             // same index refers to the same recording in all three.
@@ -589,14 +589,14 @@ namespace MPlayer_FormVer.ChildForms
             {
                 if ((bool)this.dataGrid.Rows[i].Cells[0].Value)
                 {
-                    this.sourceFiles.Add(this.buInfos[i].Paths);
-                    this.destinations.Add(fw.ReplacePath(this.buInfos[i].Paths, baseFolder, dest));
+                    this.sourceFiles.Add(this.buInfos[i].FilePath);
+                    this.destinations.Add(fileTreat.ReplacePath(this.buInfos[i].FilePath, baseFolder, dest));
                     // An info file that was missing when the dialog opened is skipped. It is also
                     // left out of the required space.
                     if (this.ceds[i].Exists)
                     {
                         this.sourceFiles.Add(this.ceds[i].FilePath);
-                        this.destinations.Add(fw.ReplacePath(this.ceds[i].FilePath, baseFolder, dest));
+                        this.destinations.Add(fileTreat.ReplacePath(this.ceds[i].FilePath, baseFolder, dest));
                     }
                 }
             }
@@ -635,23 +635,23 @@ namespace MPlayer_FormVer.ChildForms
                 {
                     Microsoft.VisualBasic.FileIO.FileSystem.CopyFile(this.sourceFiles[i], this.destinations[i], Microsoft.VisualBasic.FileIO.UIOption.OnlyErrorDialogs, Microsoft.VisualBasic.FileIO.UICancelOption.ThrowException);
                     var srcInfo = new FileInfo(this.sourceFiles[i]);
-                    var decInfo = new FileInfo(this.destinations[i]);
+                    var destInfo = new FileInfo(this.destinations[i]);
                     try
                     {
                         // A read-only copy has to be made writable before its timestamps can be
                         // set, and read-only is restored afterwards. A failure here is only
                         // logged, because the file itself has already been copied.
-                        if (decInfo.IsReadOnly)
+                        if (destInfo.IsReadOnly)
                         {
-                            decInfo.IsReadOnly = false;
-                            decInfo.CreationTime = srcInfo.CreationTime;
-                            decInfo.LastWriteTime = srcInfo.LastWriteTime;
-                            decInfo.IsReadOnly = true;
+                            destInfo.IsReadOnly = false;
+                            destInfo.CreationTime = srcInfo.CreationTime;
+                            destInfo.LastWriteTime = srcInfo.LastWriteTime;
+                            destInfo.IsReadOnly = true;
                         }
                         else
                         {
-                            decInfo.CreationTime = srcInfo.CreationTime;
-                            decInfo.LastWriteTime = srcInfo.LastWriteTime;
+                            destInfo.CreationTime = srcInfo.CreationTime;
+                            destInfo.LastWriteTime = srcInfo.LastWriteTime;
                         }
                     }
                     catch (Exception ex)

@@ -206,7 +206,7 @@ namespace MPlayer_FormVer.ChildForms
         public static string CreateThumbFileName(string fileName_)
         {
             string dir = GetDirName(fileName_);
-            string base1 = Path.GetFileNameWithoutExtension(fileName_);
+            string baseName = Path.GetFileNameWithoutExtension(fileName_);
             try
             {
                 FileInfo fileInfo = new FileInfo(fileName_);
@@ -247,7 +247,7 @@ namespace MPlayer_FormVer.ChildForms
                         fileId = BitConverter.ToString(buff, 0, buff.Length).Replace("-", string.Empty);
                     }
                 }
-                return dir + base1 + strFileSize + time + fileId + ".jpg";
+                return dir + baseName + strFileSize + time + fileId + ".jpg";
             }
             catch
             {
@@ -675,12 +675,12 @@ namespace MPlayer_FormVer.ChildForms
 
                 // Picture thumbnails are not cached on disk. A null result falls back to the blank
                 // placeholder.
-                var Image = ImageProcess.CreateThumbPicture(files[i], thumSize);
+                var thumb = ImageProcess.CreateThumbPicture(files[i], thumSize);
 
                 try
                 {
                     lock (this.pictures.Thumbs)
-                        this.pictures.Thumbs.Images[i] = (Image != null) ? Image : nullImg;
+                        this.pictures.Thumbs.Images[i] = (thumb != null) ? thumb : nullImg;
                 }
                 catch (Exception)
                 {

@@ -213,9 +213,9 @@ namespace MPlayer_FormVer.ChildForms
 
             foreach (var drive in DriveInfo.GetDrives().Where(di => di.DriveType == DriveType.Removable))
             {
-                string l = drive.Name.Substring(0, 2);
-                string t = GetDriveVolumeLabel(l);
-                target_.Items.Add(l + t);
+                string letter = drive.Name.Substring(0, 2);
+                string label = GetDriveVolumeLabel(letter);
+                target_.Items.Add(letter + label);
             }
 
             if (target_.Items.Count > 0)
@@ -232,13 +232,13 @@ namespace MPlayer_FormVer.ChildForms
         /// </summary>
         private void GetDirectorys(string baseFolder, ComboBox target, string oldString = null)
         {
-            string[] tmp = Directory.GetDirectories(baseFolder);
+            string[] subFolders = Directory.GetDirectories(baseFolder);
 
-            Array.Sort(tmp);
+            Array.Sort(subFolders);
 
             target.Items.Clear();
 
-            foreach (var folder_ in tmp)
+            foreach (var folder_ in subFolders)
             {
                 target.Items.Add(Path.GetFileName(folder_));
             }
@@ -375,11 +375,11 @@ namespace MPlayer_FormVer.ChildForms
             // SelectedIndex is -1 while the list is cleared, so nothing is recomputed until a real
             // item is selected.
             if (comboList.SelectedIndex < 0) return;
-            string albumname = comboList.Text;
+            string itemText = comboList.Text;
             // In drive mode the first two characters are the drive letter and colon, e.g. "E:
             // MUSIC" gives SelectedFolder "E:\" and SelectedDrive "E:".
-            SelectedFolder = Usage == Usages.DriveSelect ? albumname.Substring(0, 2) + "\\" : Path.Combine(BaseFolder, albumname);
-            SelectedDrive = Usage == Usages.DriveSelect ? albumname.Substring(0, 2) : BaseFolder.Substring(0, 2);               
+            SelectedFolder = Usage == Usages.DriveSelect ? itemText.Substring(0, 2) + "\\" : Path.Combine(BaseFolder, itemText);
+            SelectedDrive = Usage == Usages.DriveSelect ? itemText.Substring(0, 2) : BaseFolder.Substring(0, 2);               
         }
 
         private void SelectFolderWindow_Load(object sender, EventArgs e)

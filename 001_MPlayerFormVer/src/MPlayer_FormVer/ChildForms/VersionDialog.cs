@@ -71,10 +71,9 @@ namespace MPlayer_FormVer.ChildForms
         }
 
         /// <summary>
-        /// Wired to KeyDown, not KeyPress. KeyPreview lets Escape close the dialog even while a
-        /// read-only text box has focus.
+        /// KeyPreview lets Escape close the dialog even while a read-only text box has focus.
         /// </summary>
-        private void VersionDialog_KeyPress(object sender, KeyEventArgs e)
+        private void VersionDialog_KeyDown(object sender, KeyEventArgs e)
         {
             if (e.KeyCode == Keys.Escape)
             {

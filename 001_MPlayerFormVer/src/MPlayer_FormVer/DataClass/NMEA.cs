@@ -86,7 +86,7 @@ namespace MPlayer_FormVer.DataClass {
 
       // This counts the open $GSENS slots left in the latest group of five. Any $GSENS line before
       // the first $GPRMC is skipped by the count check below.
-      int numOfEvent = 5;
+      int openGsensSlots = 5;
       foreach(string temp in lines) {
         var splitData = temp.Split(',');
         if(splitData.Count() == 0)
@@ -115,7 +115,7 @@ namespace MPlayer_FormVer.DataClass {
             ChartDatas.Datas.AddRange(chartDatas);
             ADASDatas.Datas.AddRange(adasDatas);
 
-            numOfEvent = 5; //GSENS 라인은 쌓은 위치부터 시작(즉 5번 다음라인부터 시작)
+            openGsensSlots = 5; //GSENS 라인은 쌓은 위치부터 시작(즉 5번 다음라인부터 시작)
             // From here on, a short line must not touch the five slots that were just added.
             if(splitData.Count() < 13) //유효값 않은 라인
               continue;
@@ -152,7 +152,7 @@ namespace MPlayer_FormVer.DataClass {
           case "$GSENS":
             // With more than five $GSENS lines per fix, the extra lines are dropped once the count
             // reaches zero.
-            if(splitData.Count() < 4 || LocDatas.Datas.Count < 5 || numOfEvent == 0)
+            if(splitData.Count() < 4 || LocDatas.Datas.Count < 5 || openGsensSlots == 0)
               continue;
 
             if((StrParse.TryDouble(splitData[1], out double xValue)
@@ -167,12 +167,12 @@ namespace MPlayer_FormVer.DataClass {
             if(yValue > 999) yValue = 0;
             if(zValue > 999) zValue = 0;
 
-            // Count - numOfEvent goes from the oldest slot (5 back) to the newest (1 back) as the
+            // Count - openGsensSlots goes from the oldest slot (5 back) to the newest (1 back) as the
             // count falls from 5 to 1.
-            ChartDatas.Datas[ChartDatas.Datas.Count - numOfEvent].XValue = xValue;
-            ChartDatas.Datas[ChartDatas.Datas.Count - numOfEvent].YValue = yValue;
-            ChartDatas.Datas[ChartDatas.Datas.Count - numOfEvent].ZValue = zValue;
-            numOfEvent--;
+            ChartDatas.Datas[ChartDatas.Datas.Count - openGsensSlots].XValue = xValue;
+            ChartDatas.Datas[ChartDatas.Datas.Count - openGsensSlots].YValue = yValue;
+            ChartDatas.Datas[ChartDatas.Datas.Count - openGsensSlots].ZValue = zValue;
+            openGsensSlots--;
             break;
           // $GPGGA overwrites the satellite count and DOP of the current five samples. Because
           // AddSpeedAndDirection resets them to 30 and 0, only a $GPGGA line that comes after its

@@ -1,6 +1,6 @@
 /*
  * Stand-in for DirectShow and its DirectShowLib .NET binding, neither of which exists on Linux.
- * It declares only what 001_MPlayerFormVer/src/DSP.cs uses, and FilterGraph simulates a filter
+ * It declares only what MPlayer_FormVer/src/DSP.cs uses, and FilterGraph simulates a filter
  * graph by asking ffprobe/ffmpeg about the file. There is no renderer: no picture is drawn into
  * any window and no sound is played.
  *
